@@ -1,0 +1,7 @@
+/// <summary>
+/// A building banner that uses its parent's star shading and adds nothing.
+/// </summary>
+public class ActiveTerminalBuildingBanner : ActiveBuildingParentBanner
+{
+
+}

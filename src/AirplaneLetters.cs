@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct AirplaneLetters
+{
+	public SkinnedMeshRenderer[] LetterPos;
+}

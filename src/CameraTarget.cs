@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class CameraTarget : MonoBehaviour
+{
+    public Transform target;           // Cíl - vstup - Transform
+    public float speed = 0;
+    public Camera Cam;
+
+    bool posunuti2 = false;
+
+    public CameraTarget()
+    {
+    }
+
+    public void UserClickedButton()
+    {
+        posunuti2 = true;
+
+        if (posunuti2)
+        {
+            float   moveDelta = speed * Time.deltaTime;
+            Cam.transform.position = Vector3.MoveTowards(Cam.transform.position, target.position, moveDelta); //Move Towards, postupné pohybování mezi pozicemi
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class Crowd : MonoBehaviour
+{
+    public Transform lookAtPoint;
+    public RuntimeAnimatorController customMaleAnimator;
+    public RuntimeAnimatorController customFemaleAnimator;
+    public RuntimeAnimatorController compareMaleAnimator;
+
+    void Start()
+    {
+        Transform[] allTransforms = GetComponentsInChildren<Transform>();
+        foreach (Transform spot in allTransforms)
+        {
+            _CharacterController passenger = CharactersManager.instance.GetFreePassenger();
+            if (passenger.animator.runtimeAnimatorController == compareMaleAnimator)
+            {
+                passenger.animator.runtimeAnimatorController = customMaleAnimator;
+            }
+            else
+            {
+                passenger.animator.runtimeAnimatorController = customFemaleAnimator;
+            }
+
+            GeneralMethods.SetTransform(passenger.gameObject, spot);
+            if (lookAtPoint != null)
+            {
+                passenger.transform.LookAt(lookAtPoint);
+            }
+            passenger.enabled = false;
+            passenger.pathFollower.enabled = false;
+        }
+    }
+}

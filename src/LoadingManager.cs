@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class LoadingManager : MonoBehaviour
+{
+    void Start()
+    {
+        globalUIManager.instance.LoadSceneFromLoadingScene();
+    }
+}

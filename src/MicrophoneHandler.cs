@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class MicrophoneHandler : MonoBehaviour {
+
+    private void Awake()
+    {
+        
+    }
+
+    public void MoveMicrophone(Vector3 defaultPoint, float maxY, float minY)
+    {
+        LayerMask ground = 1 << LayerManager.LayerGround();
+
+        Camera _cam = Camera.main;
+        if (_cam != null)
+        {
+            Ray ray = _cam.ScreenPointToRay(defaultPoint);
+            RaycastHit hit;
+
+            if (Physics.Raycast(ray, out hit, Mathf.Infinity, ground))
+            {
+                Vector3 hitPoint = hit.point;
+
+                float current = Camera.main.orthographicSize;
+                float max = maxY;
+
+                float scalar = current / max * 10 + 1;
+
+                Vector3 newPos = new Vector3(hitPoint.x, scalar, hitPoint.z);
+
+                transform.position = newPos;
+            }
+        }
+    }
+
+}

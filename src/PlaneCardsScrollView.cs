@@ -1,0 +1,9 @@
+/*
+ * An empty MonoBehaviour that adds no behaviour of its own.
+ */
+using UnityEngine;
+
+public class PlaneCardsScrollView : MonoBehaviour
+{
+
+}

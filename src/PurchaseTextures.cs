@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct PurchaseTextures{
+	public Sprite buttonImage;
+	public Material airplaneTexture;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TutorialTrigger1 : MonoBehaviour {
+	void OnTriggerEnter(Collider other) {
+		Tutorial.instance.getHint (Tutorial.tutorialState.terminalDistance).trigger ();
+	}
+}

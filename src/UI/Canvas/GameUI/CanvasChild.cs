@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace UI.Canvas.GameUI {
+	public class CanvasChild : MonoBehaviour {
+		public virtual void InitChild() {}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace UI.SidePanel.AirplaneSidePanel {
+
+    public class AirplaneButtonBlock :  sp_buttonBlock {
+        
+    }
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace UI.SidePanel.AirplaneSidePanel {
+    public class AirplaneInfoBlock : sp_infoBlock {
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace UI.SidePanel
+{
+    public abstract class sp_infoBlock : MonoBehaviour
+    {
+        [SerializeField]
+        protected SidePanel _sidePanel;
+        protected virtual void Awake()
+        {
+
+
+        }
+    }
+} // namespace

@@ -1,0 +1,10 @@
+using UI.Tabs.TabContents;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace UI.Tabs.Buttons
+{
+    public class TabButtonFocusVehicle : TabButton
+    {
+    }
+}

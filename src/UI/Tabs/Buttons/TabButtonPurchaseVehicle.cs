@@ -1,0 +1,13 @@
+using UI.Tabs.Tabs;
+using UnityEngine;
+
+namespace UI.Tabs.Buttons
+{
+    public class TabButtonPurchaseVehicle : TabButtonPurchase
+    {
+        #region VehicleController
+        [HideInInspector]
+        public VehicleController vehicle;
+        #endregion
+    }
+}

@@ -1,0 +1,7 @@
+namespace UI.Tabs.TabContentDetails
+{
+    public class TabContentDetailStair : TabContentDetailVehicle
+    {
+       
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct UpgradeSetup{
+	public Material material;
+    public Sprite render;
+}
