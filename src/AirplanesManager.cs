@@ -257,7 +257,7 @@ public class AirplanesManager : MonoBehaviour
 
             if (initPlaneCard)
             {
-                var card = Instantiate<UI.Cards.AirplaneCard>(UI.Canvas.GameUI.GameUICanvas.instance.cardsWrapper.airplaneCardsWrapper.cardPrefab, UI.Canvas.GameUI.GameUICanvas.instance.cardsWrapper.airplaneCardsWrapper.transform);
+                var card = (UI.Cards.AirplaneCard)Instantiate(UI.Canvas.GameUI.GameUICanvas.instance.cardsWrapper.airplaneCardsWrapper.cardPrefab, UI.Canvas.GameUI.GameUICanvas.instance.cardsWrapper.airplaneCardsWrapper.transform);
                 card.airplane = airplane;
                 airplane.AirplaneCard = card;
                 UI.Canvas.GameUI.GameUICanvas.instance.cardsWrapper.airplaneCardsWrapper.AddCardToList(card);

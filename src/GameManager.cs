@@ -22,7 +22,7 @@ public class GameManager : MonoBehaviour
         get {return money;}
         set {
             money = value; 
-            UI.Canvas.GameUI.GameUICanvas.instance.statusBar.moneyText.Text(money.ToString(), enableEffect:true);
+            UI.Canvas.GameUI.GameUICanvas.instance.statusBar.moneyText.Text(money.ToString(), anim:true);
             IsGameOver();
         }
     }
@@ -73,7 +73,7 @@ public class GameManager : MonoBehaviour
     }
     public void GameOver(bool showMoney = false)
     {
-        UI.Canvas.GameUI.GameUICanvas.instance.menuModalsWrapper.endLevelModal.ShowResult(0, Money, award: true, showMoney);
+        UI.Canvas.GameUI.GameUICanvas.instance.menuModalsWrapper.endLevelModal.ShowResult(0, Money, gameOver: true, showMoney);
         GameOverBool = true;
     }
     public void EndOfLevelSpecial(int level, bool showResult)
@@ -81,7 +81,7 @@ public class GameManager : MonoBehaviour
         globalUIManager.instance.SaveLevel(currentLevel, new LevelSaveData(
                     money: Money,
                     stars: 0,
-                    destroyedAirplanesCounts: WavesManager.instance.AirplanesCount), 0);
+                    airplanesCount: WavesManager.instance.AirplanesCount), 0);
         if (showResult)
         {
             UI.Canvas.GameUI.GameUICanvas.instance.menuModalsWrapper.endLevelModal.ShowResult(0, Money, true, true);
@@ -90,7 +90,7 @@ public class GameManager : MonoBehaviour
     }
     public void GameWon(int stars, bool showMoney = false)
     {
-        UI.Canvas.GameUI.GameUICanvas.instance.menuModalsWrapper.endLevelModal.ShowResult(stars, Money, award: false, showMoney);
+        UI.Canvas.GameUI.GameUICanvas.instance.menuModalsWrapper.endLevelModal.ShowResult(stars, Money, gameOver: false, showMoney);
         GameWonBool = true;
     }
     public void EndOfLevel()
@@ -101,7 +101,7 @@ public class GameManager : MonoBehaviour
             globalUIManager.instance.SaveLevel(currentLevel, new LevelSaveData(
                     money: Money,
                     stars: score,
-                    destroyedAirplanesCounts: 0), levelToUnlock);
+                    airplanesCount: 0), levelToUnlock);
             GameWon(score);
         }
         else

@@ -9,7 +9,7 @@ using UnityEngine;
 [Serializable]
 public class SaveData
 {
-    public Translator.Lang lang = Translator.Lang.ENG;
+    public Translator.Lang lang = Translator.Lang.en;
     public bool muteMusic = false;
     /// <summary>
     /// A new SaveData starts with no level entries and reachedLevel 1.

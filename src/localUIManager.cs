@@ -28,7 +28,7 @@ public class localUIManager : MonoBehaviour
 
     public void RestartSceneAsync()
     {
-        AudioManager.instance.StopPlayer();
+        AudioManager.instance.StopPlayer(true);
 
         globalUIManager.instance.LoadScene(true, true, SceneManager.GetActiveScene().name);
         clearSceneVars();
