@@ -1,4 +1,3 @@
-using Notifications;
 using UnityEngine;
 using UnityEngine.UI;
 using UI.Modals;

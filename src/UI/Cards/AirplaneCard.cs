@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UI.Tabs;
-using DG.Tweening;
 using System;
 
 namespace UI.Cards

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UI.Tabs;
-using DG.Tweening;
 using UI.Tabs.Buttons;
 using UI.Modals;
 using UI.Tabs.TabContents;

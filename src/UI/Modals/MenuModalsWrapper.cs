@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UI.Tabs;
-using DG.Tweening;
 using UI.Modals;
 using UI.Canvas.GameUI;
 

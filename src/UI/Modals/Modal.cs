@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UI.Tabs;
-using DG.Tweening;
 using UI.Canvas.GameUI;
 
 namespace UI.Modals

@@ -1,5 +1,4 @@
 using UI.Canvas.GameUI;
-using UI.Canvas.InGameUI;
 using UI.SidePanel;
 using UI.SidePanel.AirplaneSidePanel;
 using UI.SidePanel.VehicleSidePanel;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UI.Tabs.TabContents;
-using UI.Tabs.Tabs;
 using UnityEngine;
 using UnityEngine.UI;
 

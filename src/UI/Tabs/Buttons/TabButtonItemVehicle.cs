@@ -1,6 +1,5 @@
 using UI.Tabs.TabContentDetails;
 using UI.Tabs.TabContents;
-using UI.Tabs.Tabs;
 using UnityEngine;
 using UnityEngine.UI;
 

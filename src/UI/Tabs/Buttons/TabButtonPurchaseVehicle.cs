@@ -1,4 +1,3 @@
-using UI.Tabs.Tabs;
 using UnityEngine;
 
 namespace UI.Tabs.Buttons

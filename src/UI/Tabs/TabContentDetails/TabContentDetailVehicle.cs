@@ -1,5 +1,4 @@
 using UI.Canvas.GameUI;
-using UI.Tabs.Tabs;
 using UnityEngine;
 using UnityEngine.UI;
 
