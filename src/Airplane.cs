@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UI.Canvas.GameUI;
 using UnityEngine;
+using ACP = AirplanesManager.AirplaneConfirmPoints;
 
 public class Airplane : ActivableObject
 {
@@ -710,7 +711,7 @@ public class Airplane : ActivableObject
     {
         for (int i = 0; i < states.Count; i++)
         {
-            if (states[i].AirplaneState.GetAirplaneState() == airplaneState)
+            if (states[i].AirplaneState != null && states[i].AirplaneState.GetAirplaneState() == airplaneState)
             {
                 stateIndex = i;
                 StateSwitcher();
@@ -840,13 +841,13 @@ public class Airplane : ActivableObject
 
     public void A_MoveFromRunwayToExit()
     {
+        runwayExit = runway.runwayExits[0];
         tow.agentController.SetDestination(runwayExit.transform);
         tow.agentController.reachDistanceOffset = 2.0f;
     }
 
     public void A_MoveFromExitToHolding()
     {
-        runwayExit = runway.runwayExits[0];
         tow.agentController.SetDestination(runwayExit.holdingPoint.transform);
         StartCoroutine(tow.CaptureWaypoints(true));
     }
@@ -940,9 +941,9 @@ public class Airplane : ActivableObject
             {
                 if (AirportManager.instance.terminal.CurrentIncomingCapacity >= newPassengers)
                 {
-                    AirportManager.instance.terminal.ReserveIncomingPassengers(newPassengers);
                     if (!airplaneController.isPersonsInCalled)
                     {
+                        AirportManager.instance.terminal.ReserveIncomingPassengers(newPassengers);
                         vehicle.StartWork(this);
                         airplaneController.isPersonsInCalled = true;
                         airplaneController.isPersonsInInProgress = true;

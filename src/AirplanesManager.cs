@@ -25,7 +25,7 @@ public class AirplanesManager : MonoBehaviour
     List<Airplane> airplanePrefabsList = new List<Airplane>();
 
     public enum AirplaneState { None, Land, Landing, MoveFromRunwayToExit, MoveFromExitToHolding, WaitForGate, MoveFromHoldingToGate, StopEngine, Handle, StartEngine, ReadyForTakeoff, MoveFromGateToStart,
-    WaitForTakeoff, MoveFromStartToRunway, Takeoff, PrepareForHangar, MoveToHangar, HangarWork, ReadyForMoveFromHangar, MoveFromHangar, HangarPilotIn, HangarPilotOut }
+    WaitForTakeoff, MoveFromStartToRunway, Takeoff, PrepareForHangar, MoveToHangar, HangarWork, ReadyForMoveFromHangar, MoveFromHangar, HangarPilotIn, HangarPilotOut, Taxi }
     public enum AirplaneConfirmPoints { None, Land, MoveToHolding, WaitingForGate,  Handle, Hangar, WaitingForTakeOff, TakeOff, Occupation}
     public enum AirplaneSize { Small, Medium, Large };
     public enum AirplaneModel { None, DC3, Ju52, SM73, AS6, Fokker, Spitfire, He111, DC2, B24, Ju88, L049, Ju52German, Christmas, DC3_New, DC3_New_Empty};

@@ -105,6 +105,7 @@ public class InputManager : MonoBehaviour
                                 Gate gate = hit.collider.transform.GetComponent<Gate>();
                                 if (gate.isActive && gate.isFree){
                                     airplane.gate = gate;
+                                    gate.isFree = false;
                                     airplane.airplaneController.ConfirmState();
                                     airplane = null;
                                     AirportManager.instance.HighlightFreeGates(false);
