@@ -12,9 +12,12 @@ namespace UnityEngine
 
         public bool isPlaying => startedAt >= 0f && isActiveAndEnabled && clip != null && (loop || Time.unscaledTime < startedAt + clip.length);
 
+        // Stand-in only: a sound that starts is told on the console, as it would be heard.
         public void Play()
         {
-            if (isActiveAndEnabled) startedAt = Time.unscaledTime;
+            if (!isActiveAndEnabled) return;
+            startedAt = Time.unscaledTime;
+            if (clip != null) Debug.Log("Sound: " + clip.name + (mute ? " (muted)" : ""));
         }
         public void Stop() => startedAt = -1f;
     }

@@ -10,7 +10,7 @@ namespace UnityEngine
     public static partial class GameLoop
     {
         // One line per shown object that has UI, indented under the shown objects above it:
-        // name, [button] (disabled), [x]/[ ] toggle, "text", <sprite fill%>.
+        // name, [button] (disabled), [x]/[ ] toggle, "text", <sprite fill% #tint> (the tint when not white).
         public static string Screen()
         {
             var sb = new StringBuilder();
@@ -20,16 +20,21 @@ namespace UnityEngine
         }
 
         // Taps the first shown object of that name whose Button or Toggle can be pressed; false if there is none.
+        // "name#n" taps the n-th shown object of a name that repeats (counted in screen order), if it can be pressed.
         // The click runs as inside a frame: Destroy and LoadScene take effect at the end of the next frame.
         public static bool Press(string name)
         {
+            int nth = 0, hash = name.LastIndexOf('#');
+            bool numbered = hash > 0 && int.TryParse(name.Substring(hash + 1), out nth) && nth > 0;
+            if (numbered) name = name.Substring(0, hash);
             foreach (var (go, _, usable) in ShownUI())
             {
-                if (go.name != name || !usable) continue;
+                if (go.name != name || (numbered && --nth > 0)) continue;
                 var button = Enabled<Button>(go);
                 var toggle = Enabled<Toggle>(go);
-                if (button != null && button.interactable) return Click(() => button.onClick.Invoke());
-                if (toggle != null && toggle.interactable) return Click(() => toggle.isOn = !toggle.isOn);
+                if (usable && button != null && button.interactable) return Click(() => button.onClick.Invoke());
+                if (usable && toggle != null && toggle.interactable) return Click(() => toggle.isOn = !toggle.isOn);
+                if (numbered) return false;
             }
             return false;
         }
@@ -43,7 +48,7 @@ namespace UnityEngine
             return true;
         }
 
-        // Active objects in hierarchy order; a disabled Canvas or a CanvasGroup with alpha 0 hides its subtree,
+        // Active objects in hierarchy order; a disabled Canvas, a CanvasGroup with alpha 0 or a zero scale hides its subtree,
         // a CanvasGroup that is not interactable or blocks no raycasts makes its subtree unusable.
         static IEnumerable<(GameObject go, int depth, bool usable)> ShownUI()
         {
@@ -55,7 +60,7 @@ namespace UnityEngine
 
         static void Walk(GameObject go, int depth, bool usable, List<(GameObject, int, bool)> list)
         {
-            if (!go.activeInHierarchy) return;
+            if (!go.activeInHierarchy || go.transform.localScale.x == 0f || go.transform.localScale.y == 0f) return;
             var canvas = go.GetComponent<Canvas>();
             if (canvas != null && !canvas.enabled) return;
             foreach (var g in go.GetComponents<CanvasGroup>())
@@ -90,10 +95,14 @@ namespace UnityEngine
             var text = Enabled<Text>(go);
             if (text != null) sb.Append(" \"").Append((text.text ?? "").Replace("\n", "\\n")).Append('"');
             var image = Enabled<Image>(go);
-            if (image != null && (image.sprite != null || image.fillAmount < 1f))
+            Color32 tint = image != null ? image.color : Color.white;
+            bool tinted = tint.r < 255 || tint.g < 255 || tint.b < 255 || tint.a < 255;
+            if (image != null && (image.sprite != null || image.fillAmount < 1f || tinted))
             {
                 sb.Append(" <").Append(image.sprite != null ? image.sprite.name : "no sprite");
                 if (image.fillAmount < 1f) sb.Append(' ').Append((int)Math.Round(image.fillAmount * 100f)).Append('%');
+                if (tinted) sb.Append(" #").Append(tint.r.ToString("X2")).Append(tint.g.ToString("X2")).Append(tint.b.ToString("X2"))
+                    .Append(tint.a < 255 ? tint.a.ToString("X2") : "");
                 sb.Append('>');
             }
             return sb.ToString();
