@@ -184,6 +184,7 @@ public static class Level
     {
         var bar = Wire(UI<StatusBar>("Status Bar", null));
         foreach (var star in bar.stars) star.gameObject.SetActive(false);
+        Into(bar.airplanesCountWrapper, bar.airplanesCountText);
         return bar;
     }
 
@@ -214,6 +215,8 @@ public static class Level
         var menus = Wire(UI<MenuModalsWrapper>("Menu Modals", null));
         menus.endLevelModal = Wire(UI<LevelEndModal>("Level End", null));
         menus.endLevelModal.starColor = Color.green;
+        Into(menus.endLevelModal.airplanesWrapper, menus.endLevelModal.airplanesText);
+        foreach (var star in menus.endLevelModal.stars) star.transform.SetParent(menus.endLevelModal.starsWrapper, false);
         menus.menuModal = UI<MenuModal>("Menu", null);
         foreach (var b in new[] { "Resume", "Restart", "Exit" }) Make(typeof(Button), b, menus.menuModal.transform);
         foreach (var b in new[] { "Menu", "Restart" }) Make(typeof(Button), b, menus.endLevelModal.transform);
@@ -253,8 +256,15 @@ public static class Level
         if (t == typeof(TextAnimation)) return Go(name, parent, typeof(Text), typeof(Animator), typeof(TextAnimation)).GetComponent<TextAnimation>();
         if (!typeof(UIBehaviour).IsAssignableFrom(t)) return null;
         var ui = Go(name, parent, typeof(RectTransform));
-        if (t == typeof(Button)) { ui.AddComponent<Image>(); UI<Text>("Text", ui.transform); }
+        if (t == typeof(Button)) { ui.AddComponent<Image>(); UI<Text>("Text", ui.transform).text = name; }
         return ui.AddComponent(t);
+    }
+
+    // A wrapper shown only on some levels, hidden, holding its content.
+    static void Into(RectTransform wrapper, Component content)
+    {
+        content.transform.SetParent(wrapper, false);
+        wrapper.gameObject.SetActive(false);
     }
 
     public static T SO<T>() where T : ScriptableObject => ScriptableObject.CreateInstance<T>();
