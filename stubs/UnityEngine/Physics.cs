@@ -75,10 +75,28 @@ namespace UnityEngine
         public float mass = 1f;
     }
 
+    // A plain trailer link: each fixed step the connected (non-kinematic) body is pulled so that its anchor meets the
+    // joint's anchor, turning about the vertical hinge to trail behind it.
     public class HingeJoint : Component
     {
         public Rigidbody connectedBody;
         public Vector3 anchor, connectedAnchor;
+
+        internal void Pull()
+        {
+            if (!connectedBody || connectedBody.isKinematic || !gameObject.activeInHierarchy) return;
+            Transform body = connectedBody.transform;
+            Vector3 hinge = transform.TransformPoint(anchor);
+            Vector3 offset = body.rotation * -Vector3.Scale(body.lossyScale, connectedAnchor);
+            Vector3 trail = body.position - hinge;
+            offset.y = trail.y = 0f;
+            if (trail.sqrMagnitude > 1e-6f && offset.sqrMagnitude > 1e-6f)
+            {
+                float turn = Vector3.Angle(offset, trail) * Mathf.Sign(Vector3.Cross(offset, trail).y);
+                body.rotation = Quaternion.AngleAxis(turn, Vector3.up) * body.rotation;
+            }
+            body.position += hinge - body.TransformPoint(connectedAnchor);
+        }
     }
 
     public enum CapsuleDirection2D { Vertical = 0, Horizontal = 1 }
@@ -194,6 +212,8 @@ namespace UnityEngine
         // ends without OnTriggerExit when one side is disabled, deactivated or destroyed.
         internal static void Step()
         {
+            foreach (var go in GameObject.all.ToArray())
+                foreach (var joint in go.GetComponents<HingeJoint>()) joint.Pull();
             var live = Live();
             var boxes = new (Vector3 min, Vector3 max)[live.Count];
             for (int i = 0; i < live.Count; i++) live[i].WorldBox(out boxes[i].min, out boxes[i].max);
