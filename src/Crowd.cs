@@ -12,6 +12,7 @@ public class Crowd : MonoBehaviour
         Transform[] allTransforms = GetComponentsInChildren<Transform>();
         foreach (Transform spot in allTransforms)
         {
+            if (spot == transform) continue;
             _CharacterController passenger = CharactersManager.instance.GetFreePassenger();
             if (passenger.animator.runtimeAnimatorController == compareMaleAnimator)
             {

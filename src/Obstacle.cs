@@ -17,7 +17,7 @@ public class Obstacle : MonoBehaviour {
 	void Start () {
         foreach (Transform child in transform)
         {
-            childrenObstacles.Add(child.GetComponent<Obstacle>());
+            childrenObstacles.AddRange(child.GetComponents<Obstacle>());
         }
 	}
 	
