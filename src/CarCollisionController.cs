@@ -49,7 +49,6 @@ public class CarCollisionController : MonoBehaviour
 		if (checkArea && checkingArea.isFree) {
 			checkingArea.isFree = false;
 			checkArea = false;
-			checkingArea = null;
 			animator.enabled = true;
 		}
 	}

@@ -160,4 +160,38 @@ public class WalkersTests
             Assert.False(passenger.enabled || passenger.pathFollower.enabled);
         }
     }
+
+    [Fact]
+    public void CarsTakeTheCrossroadInTurnAndFreeItAfterEachCar()
+    {
+        GameLoop.Reset();
+        var crossroad = Add<Area>("Crossroad");
+        crossroad.tag = "Crossroad";
+        var box = crossroad.gameObject.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(2f, 1f, 2f);
+        var cars = new List<Animator>();
+        foreach (float x in new[] { -2f, -3.2f, -9f })
+        {
+            var car = Add<Animator>("Car", new Vector3(x, 0f, 0f));
+            car.gameObject.AddComponent<BoxCollider>();
+            car.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+            car.gameObject.AddComponent<CarCollisionController>();
+            cars.Add(car);
+        }
+
+        bool secondWaited = false;
+        for (int i = 0; i < 300; i++)
+        {
+            foreach (var car in cars)
+                if (car.enabled) car.transform.position += new Vector3(0.1f, 0f, 0f); // the car's drive animation
+            GameLoop.Frame();
+            secondWaited |= !cars[1].enabled;
+            Assert.False(cars[1].enabled && cars[0].transform.position.x < 1.5f && cars[1].transform.position.x > -1.5f);
+        }
+
+        Assert.True(secondWaited);
+        Assert.All(cars, car => Assert.True(car.transform.position.x > 2f));
+        Assert.True(crossroad.isFree);
+    }
 }
