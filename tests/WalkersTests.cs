@@ -65,7 +65,7 @@ public class WalkersTests
         obstacle.radius = 1f;
         Add<MeshRenderer>("Model", obstacle.transform.position, obstacle.transform); // a child without an Obstacle
         var manager = Walkers(out _);
-        var holders = new GameObject("Not started");
+        var holders = new GameObject("Not started"); // arrivals touch only these fields; their own Awake needs a whole level
         holders.SetActive(false);
         var terminal = Add<Terminal>("Terminal", default, holders.transform);
         terminal.arrivalsPuffEffect = terminal.entryPuffEffect = terminal.gameObject.AddComponent<ParticleSystem>();
