@@ -234,7 +234,7 @@ namespace UnityEngine
                     Collider a = live[i], b = live[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
                     Rigidbody ra = Body(a), rb = Body(b);
-                    if ((ra is null && rb is null) || ReferenceEquals(ra, rb)) continue;
+                    if ((ra is null && rb is null) || ReferenceEquals(ra, rb) || Joined(ra, rb) || Joined(rb, ra)) continue;
                     int ia = a.GetInstanceID(), ib = b.GetInstanceID();
                     now[ia < ib ? (ia, ib) : (ib, ia)] = ia < ib ? (a, b) : (b, a);
                 }
@@ -247,6 +247,9 @@ namespace UnityEngine
                 if (!before.ContainsKey(pair.Key))
                     Tell(pair.Value.a, pair.Value.b, "OnTriggerEnter");
         }
+
+        // Bodies linked by a joint don't touch each other, as with the engine's default joint settings.
+        static bool Joined(Rigidbody a, Rigidbody b) => a != null && b != null && a.GetComponent<HingeJoint>()?.connectedBody == b;
 
         static bool Alive(Collider c) => c && c.enabled && c.gameObject.activeInHierarchy;
 
