@@ -1233,6 +1233,7 @@ public class Airplane : ActivableObject
 
         airplaneState = prevState;
         prevState = AirplanesManager.AirplaneState.None;
+        airplaneController.ChangeACP(states[stateIndex].acp);
 
         airplaneController.stateRunning = prevStateRunning;
 

@@ -30,7 +30,7 @@ public class AirplaneController : MonoBehaviour
 
     public AirplanesManager.AirplaneConfirmPoints _acp;
     /// <summary>
-    /// Starts true, so timers run from the first frame until EnableTimer turns them off.
+    /// Starts true, so the countdown runs from the first frame until EnableTimer turns it off.
     /// </summary>
     private bool activeTimer = true;
     /// <summary>
@@ -356,7 +356,7 @@ public class AirplaneController : MonoBehaviour
 
     void Update()
     {
-        if(activeTimer)
+        if(activeTimer || hangarTimer)
         {
             if(hangarTimer)
             {
