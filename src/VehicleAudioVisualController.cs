@@ -30,7 +30,7 @@ public class VehicleAudioVisualController : MonoBehaviour
 
     public void StartSoundBus()
     {
-        vehicle.PlaySound((vehicle as FuelVehicle).startSound, false);
+        vehicle.PlaySound((vehicle as BusController).startSound, false);
     }
 
     public void MakeFuelPuffIn()
