@@ -461,7 +461,7 @@ public abstract class VehicleController : ActivableObject
 
                     if (characterCollisionDelta >= characterCollisionWaitTime)
                     {
-                        pathFollower.speedLimit = pathFollower.NormalSpeedLimit;
+                        pathFollower.speedLimit = speedLimit;
                         characterCollisionDelta = 0f;
                         characterCollisionCount = 0;
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using Start = AirplanesManager.AirplaneStartState;
@@ -273,5 +272,87 @@ public class VehiclesTests
         events.UnloadBus();
         Assert.True(Run(() => terminal.CurrentIncomingCapacity == 30));
         Assert.Equal((0, 30, true), (bus.currentCapacity, terminal.ReservedIncomingCapacity, bus.canSend));
+    }
+
+    [Fact]
+    public void BuyingAVehicleTakesItsPriceAndPutsItToWorkUnlessMoneyIsShort()
+    {
+        GameLoop.Reset();
+        Load(Data());
+        var stairs = (StairVehicle)Fleet.stairsVehiclesList[1];
+        var bus = (BusController)Fleet.busesList[1];
+        var fuel = Fleet.fuelVehiclesList[1];
+
+        Assert.True(Fleet.CanBuyVehicle(VehiclesManager.VehicleType.Stairs));
+        stairs.PurchaseVehicle();
+        Assert.Equal((600, true, true, true), (GameManager.instance.Money, stairs.spawned, stairs.gameObject.activeSelf, stairs.collider.enabled));
+        Assert.False(Fleet.CanBuyVehicle(VehiclesManager.VehicleType.Stairs));
+        bus.PurchaseVehicle();
+        GameLoop.Frame();
+        Assert.Equal((200, true), (GameManager.instance.Money, bus.gameObject.activeSelf));
+        Assert.Same(DataManager.instance.LevelData.VehiclesData.busAnimators[1], bus.GetComponentInChildren<Animator>().runtimeAnimatorController);
+
+        Assert.False(Fleet.CanBuyVehicle(VehiclesManager.VehicleType.Fuel));
+        fuel.PurchaseVehicle();
+        Assert.Equal((200, false, false), (GameManager.instance.Money, fuel.spawned, fuel.gameObject.activeSelf));
+
+        // the bought stairs serve an airplane
+        stairs.StartHandle(Plane, false);
+        Assert.True(Run(() => stairs.stairState == StairVehicle.StairState.SpawnPassengers));
+    }
+
+    [Fact]
+    public void UpgradingAVehicleTakesThePriceAndRaisesItsSpeedWorkAndCapacity()
+    {
+        GameLoop.Reset();
+        Load(Data());
+        var fuel = (FuelVehicle)Fleet.fuelVehiclesList[0];
+        var bus = (BusController)Fleet.busesList[0];
+        Assert.Equal((300, 4f, 0.1f, 40), (fuel.GetNextUpgradePrice(), fuel.speedLimit, fuel.fuelInterval, fuel.fuelMaxCapacity));
+
+        fuel.UpgradeVehicle();
+        Assert.Equal((700, 2, 8f, 0.05f, 60), (GameManager.instance.Money, fuel.level, fuel.speedLimit, fuel.fuelInterval, fuel.fuelMaxCapacity));
+        Assert.InRange(fuel.pathFollower.speedLimit, 8 * 0.85f, 8 * 1.15f);
+        Assert.True(fuel.upgradePuffEffect.isPlaying);
+        Assert.Equal((-1, -1, 400), (fuel.GetNextUpgradePrice(), fuel.GetPrice(), Fleet.fuelVehiclesList[1].GetPrice()));
+        fuel.UpgradeVehicle();
+        Assert.Equal((700, 2), (GameManager.instance.Money, fuel.level));
+
+        GameManager.instance.Money = 299;
+        bus.UpgradeVehicle();
+        Assert.Equal((299, 1, 12), (GameManager.instance.Money, bus.level, bus.maxCapacity));
+        GameManager.instance.Money = 300;
+        bus.UpgradeVehicle();
+        Assert.Equal((0, 2, 20), (GameManager.instance.Money, bus.level, bus.maxCapacity));
+    }
+
+    [Fact]
+    public void AVehicleStopsForAPedestrianInItsWayAndGoesOnAfterTheWait()
+    {
+        GameLoop.Reset();
+        Load(Data());
+        var stairs = Fleet.stairsVehiclesList[0];
+        stairs.stopOnCharacterCollision = true;
+        stairs.UpgradeVehicle(); // it goes on at its level's speed
+        stairs.StartHandle(Plane, false);
+        Run(() => false, 0.4f);
+        Vector3 from = stairs.transform.position;
+        Run(() => false, 0.3f);
+        float speed = Vector3.Distance(from, stairs.transform.position) / 0.3f;
+
+        var walker = CharactersManager.instance.GetFreePassenger();
+        walker.transform.position = stairs.transform.position;
+        walker.gameObject.SetActive(true);
+        Run(() => false, 0.2f);
+        from = stairs.transform.position;
+        Run(() => false, 1);
+        Assert.Equal((1, from), (stairs.characterCollisionCount, stairs.transform.position));
+        walker.transform.position = new Vector3(-20, 0, 0);
+        Run(() => false, 1.5f);
+        Assert.Equal((0, from), (stairs.characterCollisionCount, stairs.transform.position));
+        Run(() => false, 0.6f);
+        from = stairs.transform.position;
+        Run(() => false, 0.5f);
+        Assert.InRange(Vector3.Distance(from, stairs.transform.position) / 0.5f, speed * 0.75f, speed * 1.25f);
     }
 }
