@@ -70,9 +70,10 @@ public class VehiclesTests
     }
 
     // The level with the vehicles' manager and places, the characters' pool, two bus stops by the terminal,
-    // and an airplane being handled at the gate.
+    // and an airplane being handled at the gate. Walkers' speeds are random: seeded.
     static void Load(LevelData data)
     {
+        UnityEngine.Random.InitState(1);
         data.AddStart(Start.Handle, "OK-H");
         Level.Load(data, 2, () =>
         {
@@ -105,9 +106,10 @@ public class VehiclesTests
     static Airplane Plane => AirportManager.instance.ActiveAirplanesList[0];
     static VehicleAudioVisualController Events(VehicleController v) => v.GetComponentInChildren<VehicleAudioVisualController>();
 
-    // Runs frames until done (at most `seconds`), playing each vehicle's animator as its controller would: a
-    // trigger enters the state tagged with its name; unloading, loading and refuelling are tagged Action.
-    static bool Run(Func<bool> done, float seconds = 120)
+    // Runs frames until done (at most `seconds`: walkers crowding one spot wait for the 30 s stuck check), playing each
+    // vehicle's animator as its controller would: a trigger enters the state tagged with its name; unloading, loading and
+    // refuelling are tagged Action.
+    static bool Run(Func<bool> done, float seconds = 300)
     {
         for (float t = 0; t < seconds && !done(); t += 0.1f)
         {
