@@ -62,7 +62,7 @@ public static class Level
     // The managers a level finds when started from the menu (kept across loads), the flag sprites, and an empty save.
     public static void Globals()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "level-tests"));
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "level-tests-" + Environment.ProcessId));
         File.Delete(Application.persistentDataPath + "/saveData.gd");
         foreach (AirportManager.Country c in Enum.GetValues(typeof(AirportManager.Country)))
             GameLoop.AddResource("Flags", Sprite.Create(c.ToString().ToLower()));
