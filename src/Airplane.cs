@@ -865,6 +865,7 @@ public class Airplane : ActivableObject
     public void A_StopEngine()
     {
         isCollidable = false;
+        airplaneController.StartFuelCoroutine(false);
         avController.StopEngine();
         tow.agentController.SetAgentAreaMask("Takeoff");
         tow.EnableTow(false);
