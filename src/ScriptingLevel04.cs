@@ -94,7 +94,8 @@ public class ScriptingLevel04 : LevelScripting
 
     private void SetTimerToZero()
     {
-        StopCoroutine(timerCoroutine);
+        if (timerCoroutine != null)
+            StopCoroutine(timerCoroutine);
         occupProgress.fillAmount = 0;
     }
 
@@ -284,7 +285,7 @@ public class ScriptingLevel04 : LevelScripting
         Airplane takeOffAirplane = null;
         List<Airplane> airplanesToDestroy = new List<Airplane>();
 
-        foreach (var airplane in AirportManager.instance.ActiveAirplanesList)
+        foreach (var airplane in AirportManager.instance.ActiveAirplanesList.ToArray())
         {
             if (airplane.airplaneState == AirplanesManager.AirplaneState.Takeoff ||
                 airplane.airplaneState == AirplanesManager.AirplaneState.MoveFromStartToRunway)

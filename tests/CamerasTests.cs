@@ -5,7 +5,7 @@ using Xunit;
 public class CamerasTests
 {
     // The game's camera object: an orthographic main camera with the scripts the scene puts on it.
-    static Camera MainCamera(Vector3 pos, Vector3 euler, params System.Type[] scripts)
+    internal static Camera MainCamera(Vector3 pos, Vector3 euler, params System.Type[] scripts)
     {
         var go = new GameObject("Main Camera") { tag = "MainCamera" };
         go.transform.SetPositionAndRotation(pos, Quaternion.Euler(euler));

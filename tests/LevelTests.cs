@@ -7,10 +7,10 @@ using S = AirplanesManager.AirplaneState;
 
 public class LevelTests
 {
-    static Airplane Plane(string callSign) => AirportManager.instance.ActiveAirplanesList.Find(a => a.callSign == callSign);
+    internal static Airplane Plane(string callSign) => AirportManager.instance.ActiveAirplanesList.Find(a => a.callSign == callSign);
 
     // The player confirms the take-off; the airplane taxis onto the runway and its take-off animation ends.
-    static void TakeOff(Airplane a)
+    internal static void TakeOff(Airplane a)
     {
         a.airplaneController.ConfirmState();
         for (int i = 0; i < 1000 && a.AirplaneState != S.Takeoff; i++) GameLoop.Frame(0.1f);

@@ -13,7 +13,7 @@ public class WalkersTests
     }
 
     // A walker prefab as the level's characters are made: trigger sphere for neighbours, path follower, model.
-    static CharactersData.ld_CharacterPrefab Walker(string name, Material material) => GameLoop.Asset(() =>
+    internal static CharactersData.ld_CharacterPrefab Walker(string name, Material material) => GameLoop.Asset(() =>
     {
         var go = new GameObject(name) { tag = "Character" };
         go.AddComponent<SphereCollider>().isTrigger = true;
