@@ -168,4 +168,62 @@ public class ScriptedLevelsTests
         Assert.Equal(_CharacterController.Direction.None, walkers[0].direction); // arrived at the square, waving
         Assert.Same(waving, walkers[0].animator.runtimeAnimatorController);
     }
+
+    [Fact]
+    public void SurvivalFillsAnIconForEachAirplaneWhoseRewardRunsOutAndTheLastEndsTheLevel()
+    {
+        GameLoop.Reset();
+        var data = Level.NewData();
+        data.VariablesData.airsm_Time = 5;
+        data.VariablesData.airplaneAfterTimeConst = 5; // the reward of 100 drops by 50 a second once the time is out
+        data.AddStart(Start.WaitForTakeoff, "OK-D");
+        data.AddWave(1, "OK-E");
+        data.AddWave(3, "OK-F");
+        var icon = GameLoop.Asset(() => Level.UI<Image>("Airplane Icon", null));
+        Level.Load(data, -1, () => { var s = Scripted<ScriptingLevelS01>(); s.airplaneLimit = 2; s.airplaneIcon = icon; });
+        AudioManager.instance.errorSound = AudioClip.Create("Error", 1);
+
+        var bar = Level.Bar;
+        Assert.Equal((true, false, false, false), (bar.airplanesCountWrapper.gameObject.activeSelf, bar.starsBG.gameObject.activeSelf,
+            bar.starsProgress.gameObject.activeSelf, bar.airplanesWrapper.gameObject.activeSelf));
+        Assert.Equal("0x", bar.airplanesCountText.text);
+        var icons = bar.airplaneIconsWrapper.GetComponentsInChildren<Image>();
+        Assert.Equal(2, icons.Length);
+        LevelTests.TakeOff(LevelTests.Plane("OK-D"));
+        Until(() => bar.airplanesCountText.text == "1x", 5);
+        Assert.NotNull(LevelTests.Plane("OK-E"));
+        Assert.False(GameManager.instance.GameOverBool || GameManager.instance.GameWonBool);
+
+        Until(() => icons[0].color.Equals(Color.red), 8);
+        Assert.Equal(("Error", 0, false), (AudioManager.instance.sfxAudioSource.clip.name, LevelTests.Plane("OK-E").Reward, GameManager.instance.GameOverBool));
+        Assert.False(icons[1].color.Equals(Color.red));
+        Until(() => GameManager.instance.GameOverBool, 8);
+        Assert.True(icons[1].color.Equals(Color.red));
+        var modal = Level.Menus.endLevelModal;
+        Assert.Equal(("Game over", "1x", true), (modal.resultText.text, modal.airplanesText.text, modal.airplanesWrapper.gameObject.activeSelf));
+        Assert.Equal(1, globalUIManager.instance.saveData.levels[-1].AirplanesCount);
+    }
+
+    [Fact]
+    public void FreePlayHidesStarsAndCountersNeverEndsByCountAndRestartSavesTheMoney()
+    {
+        GameLoop.Reset();
+        var data = Level.NewData();
+        data.AddStart(Start.WaitForTakeoff, "OK-D");
+        Level.Load(data, -2, () => Scripted<ScriptingLevelS02>());
+
+        var bar = Level.Bar;
+        Assert.False(bar.starsBG.gameObject.activeSelf || bar.starsProgress.gameObject.activeSelf || bar.airplanesWrapper.gameObject.activeSelf
+            || bar.airplanesCountWrapper.gameObject.activeSelf);
+        LevelTests.TakeOff(LevelTests.Plane("OK-D"));
+        GameLoop.Seconds(2);
+        Assert.Empty(AirportManager.instance.ActiveAirplanesList);
+        Assert.False(GameManager.instance.GameOverBool || GameManager.instance.GameWonBool);
+
+        Level.Menus.menuModal.Restart();
+        var saved = globalUIManager.instance.saveData.levels[-2];
+        Assert.Equal((1100, 1), (saved.Score, saved.AirplanesCount));
+        GameLoop.Seconds(2);
+        Assert.Equal((1000, 1f), (GameManager.instance.Money, Time.timeScale));
+    }
 }
