@@ -1,11 +1,17 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using SyvoTra;
 using UI.Modals;
+using UI.SidePanel;
+using UI.SidePanel.AirplaneSidePanel;
+using UnityEngine.EventSystems;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Start = AirplanesManager.AirplaneStartState;
 using S = AirplanesManager.AirplaneState;
+using T = Tutorial.tutorialState;
 
 public class ScriptedLevelsTests
 {
@@ -56,6 +62,7 @@ public class ScriptedLevelsTests
     public void LastAirplaneLeavingBringsTheSpecialAirplaneWhoseCrewEndsTheLevel(int level)
     {
         GameLoop.Reset();
+        Random.InitState(1); // walkers' speeds and gaps repeat: a crowd at one arrival point may jostle there for long
         var data = Level.NewData();
         data.AddStart(Start.WaitForTakeoff, "OK-D");
         data.CharactersData.Pilots.Add(WalkersTests.Walker("Pilot", new Material("Cap")));
@@ -137,6 +144,7 @@ public class ScriptedLevelsTests
     public void Level6PassengersWaveFromTheTerminalAndServingItsAirplanesStartsStage2()
     {
         GameLoop.Reset();
+        Random.InitState(1);
         var data = Level.NewData();
         data.AirplanesData.Airplanes[0].airplaneModel = AirplanesManager.AirplaneModel.Spitfire;
         data.AddStart(Start.Handle, "OK-S");
@@ -165,8 +173,7 @@ public class ScriptedLevelsTests
         GameLoop.Seconds(20, 0.1f);
         Assert.Equal((20, 0), (walkers.Count, terminal.CurrentIncomingCapacity));
         Assert.All(walkers, w => Assert.True(w.gameObject.activeSelf));
-        Assert.Equal(_CharacterController.Direction.None, walkers[0].direction); // arrived at the square, waving
-        Assert.Same(waving, walkers[0].animator.runtimeAnimatorController);
+        Assert.Contains(walkers, w => w.direction == _CharacterController.Direction.None && w.animator.runtimeAnimatorController == waving); // arrived, waving
     }
 
     [Fact]
@@ -225,5 +232,214 @@ public class ScriptedLevelsTests
         Assert.Equal((1100, 1), (saved.Score, saved.AirplanesCount));
         GameLoop.Seconds(2);
         Assert.Equal((1000, 1f), (GameManager.instance.Money, Time.timeScale));
+    }
+
+    static void Set(object o, string field, object value) =>
+        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy).SetValue(o, value);
+
+    static T StripButton<T>(VehiclesManager.VehicleType type = default) where T : AirplaneActionStripButton
+    {
+        var b = ((Button)Level.Make(typeof(Button), typeof(T).Name, null)).gameObject;
+        b.AddComponent<CanvasGroup>();
+        Level.UI<Image>("Icon", b.transform);
+        Level.UI<Image>("Overlay", b.transform);
+        var button = b.AddComponent<T>();
+        button.vehicleType = type;
+        return button;
+    }
+
+    // The side panels' prefab with the airplane panel: action strip (people out, baggage out, fuel, baggage in, people in) and option picker.
+    static SidePanelWrapper SidePanels() => GameLoop.Asset(() =>
+    {
+        var wrapper = Level.UI<SidePanelWrapper>("Side Panels", null);
+        var panel = Level.UI<AirplaneSidePanel>("Airplane Panel", wrapper.transform);
+        var strip = Level.Wire(Level.UI<AirplaneActionStrip>("Action Strip", panel.transform));
+        Level.UI<HorizontalLayoutGroup>("Buttons", strip.transform);
+        strip.btnsList.AddRange(new sp_actionStripButton[] { StripButton<PersonsOutActionStripButton>(VehiclesManager.VehicleType.Stairs),
+            StripButton<BaggageOutActionStripButton>(VehiclesManager.VehicleType.Baggage), StripButton<FuelActionStripButton>(),
+            StripButton<BaggageInActionStripButton>(VehiclesManager.VehicleType.Baggage), StripButton<PersonsInActionStripButton>(VehiclesManager.VehicleType.Stairs) });
+        Set(strip, "_hangarButton", StripButton<HangarActoinStripButton>());
+        Set(strip, "_hangarButtonWrapper", strip.transform);
+        var picker = Level.UI<AirplaneOptionPicker>("Option Picker", panel.transform);
+        Level.UI<HorizontalLayoutGroup>("Options", picker.transform);
+        Set(picker, "btnsList", new List<sp_optionPickerButton> { Option(), Option(), Option() });
+        Set(panel, "_actionStrip", strip);
+        Set(panel, "_optionPicker", picker);
+        Level.Wire(panel);
+        return wrapper;
+    });
+
+    static AirplaneOptionPickerButton Option()
+    {
+        var o = Level.Wire(Level.UI<AirplaneOptionPickerButton>("Option", null));
+        Set(o, "_stars", new List<Image> { Level.UI<Image>("Star", o.transform) });
+        return o;
+    }
+
+    static T Vehicle<T>(string name) where T : VehicleController => GameLoop.Asset(() =>
+    {
+        var go = new GameObject(name, typeof(BoxCollider), typeof(PathFollower), typeof(AudioSource));
+        var model = Level.Go("Model", go.transform, typeof(Animator), typeof(VehicleAudioVisualController));
+        var v = go.AddComponent<T>();
+        v.puffEffect = Level.Add<ParticleSystem>("Puff", go.transform);
+        v.meshRenderer = model.AddComponent<MeshRenderer>();
+        v.highliter = Level.Add<SelectRing>("Ring", go.transform);
+        v.highliter.spriteRenderer = v.highliter.gameObject.AddComponent<SpriteRenderer>();
+        v.animModel = model;
+        v.idleSound = v.moveSound = AudioClip.Create("Motor", 2);
+        if (v is FuelVehicle f) { f.staffs = Level.Go("Staff", go.transform, typeof(Animator)); f.startSound = f.stopSound = v.idleSound; }
+        if (v is BusController b) b.startSound = v.idleSound;
+        return v;
+    });
+
+    // One vehicle of each kind, made by VehiclesManager from the level data (Fleet) at its start points (FleetPlaces).
+    static void Fleet(LevelData data)
+    {
+        var (v, u) = (data.VariablesData, data.UpgradesData);
+        v.fuelVehicleMaxAmount = v.stairVehicleMaxAmount = v.baggageVehicleMaxAmount = v.busVehicleMaxAmount = 1;
+        u.stairUpgrades = u.baggageUpgrades = new[] { new ld_VehicleUpgrade { movementSpeed = 1 } };
+        u.fuelUpgrades = new[] { new ld_FuelUpgrade { movementSpeed = 1, capacity = 100 } };
+        u.busUpgrades = new[] { new ld_BusUpgrade { capacity = 10 } };
+        data.VehiclesData.Stairs.Add(new VehiclesData.ld_VehiclePrefab { Vehicle = Vehicle<StairVehicle>("Stairs") });
+        data.VehiclesData.Baggages.Add(new VehiclesData.ld_VehiclePrefab { Vehicle = Vehicle<BaggageVehicle>("Baggage") });
+        data.VehiclesData.Fuels.Add(new VehiclesData.ld_VehiclePrefab { Vehicle = Vehicle<FuelVehicle>("Fuel") });
+        data.VehiclesData.Bus = Vehicle<BusController>("Bus");
+        data.VehiclesData.busAnimators = new[] { new RuntimeAnimatorController() };
+    }
+
+    static void FleetPlaces()
+    {
+        var apron = Level.Go("Apron", null).transform;
+        apron.position = new Vector3(-30, 0, 60);
+        var vm = Level.Add<VehiclesManager>("VehiclesManager");
+        vm.stairStartLocations = new[] { Level.Point("Stairs Start", apron) };
+        vm.baggageStartLocations = new[] { Level.Point("Baggage Start", apron) };
+        vm.fuelStartLocations = new[] { Level.Point("Fuel Start", apron) };
+        vm.fuelRefuelPointIn = vm.fuelRefuelPointOut = apron;
+        var airport = Object.FindObjectOfType<AirportManager>();
+        airport.fuelMidPoint = airport.fuelRefuelMidPoint = apron;
+    }
+
+    static T Trigger<T>(Vector3 at) where T : MonoBehaviour
+    {
+        var t = Level.Add<T>(typeof(T).Name);
+        t.transform.position = at;
+        var box = t.gameObject.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(4, 4, 4);
+        return t;
+    }
+
+    [Fact]
+    public void TutorialHintFollowsThePlayersStepsAndTheTriggerVolumes()
+    {
+        GameLoop.Reset();
+        var data = Level.NewData();
+        Fleet(data);
+        data.AddWave(1, "OK-T");
+        Tutorial t = null;
+        Level.Load(data, 1, () =>
+        {
+            Level.Canvas.ToInstantiate[Level.Canvas.ToInstantiate.FindIndex(c => c is SidePanelWrapper)] = SidePanels();
+            CamerasTests.MainCamera(new Vector3(0, 30, 0), new Vector3(90, 0, 0), typeof(MobileTouchCamera), typeof(CameraTargetFollower));
+            Level.Add<EventSystem>("EventSystem");
+            Level.Add<CharactersManager>("CharactersManager");
+            FleetPlaces();
+            t = Level.Add<Tutorial>("Tutorial");
+            t.gate = Level.Gate.GetComponentInChildren<SpriteRenderer>();
+            t.hints = new Hint[System.Enum.GetValues(typeof(T)).Length];
+            for (int i = 0; i < t.hints.Length; i++)
+            {
+                t.hints[i] = Level.UI<Hint>(((T)i).ToString(), Level.Canvas.transform);
+                t.hints[i].gameObject.SetActive(false);
+            }
+            Trigger<TutorialTrigger0>(new Vector3(20, 0, 12));
+            Trigger<TutorialTrigger1>(new Vector3(10, 0, 30));
+        });
+        var panel = UI.Canvas.GameUI.GameUICanvas.instance.sidePanelWrapper.airplaneSidePanel;
+        var (baggage, fuel, bus) = (Object.FindObjectOfType<BaggageVehicle>(), Object.FindObjectOfType<FuelVehicle>(), Object.FindObjectOfType<BusController>());
+        fuel.GetComponentInChildren<VehicleAudioVisualController>().ReturnFromRefuel(); // the truck's clip out of the refuel area
+        bus.GetComponentInChildren<VehicleAudioVisualController>().UnloadBus(); // and the bus's, arriving empty at its stop
+        void Shows(T state, bool hintShown = true, float seconds = 30)
+        {
+            Until(() => t.currentState == state, seconds);
+            Assert.Equal(hintShown ? new[] { state.ToString() } : new string[0], System.Array.FindAll(t.hints, h => h.gameObject.activeSelf).Select(h => h.name));
+        }
+        void Close(T note, T next) { t.getHint(note).close(); Shows(next); }
+        GameLoop.Seconds(1.1f);
+        var x = LevelTests.Plane("OK-T");
+        Shows(T.pressPlaneCard);
+        t.getHint(T.pressPlaneCard).close();
+        x.AirplaneCard.ActivateCard();
+        Shows(T.pressLand);
+        panel.MainButtonClick();
+        Shows(T.none);
+        GameLoop.Seconds(2);
+        x.avController.NextAirplaneState(); // landed
+        Shows(T.money); // the airplane passes the first trigger volume
+        Close(T.money, T.starRating);
+        Close(T.starRating, T.peopleInTerminal);
+        Close(T.peopleInTerminal, T.planes);
+        Close(T.planes, T.pressChooseGate);
+        panel.MainButtonClick();
+        Shows(T.pressGate);
+        GameLoop.Seconds(1);
+        Input.Click(Camera.main.WorldToScreenPoint(Level.Gate.transform.position));
+        Shows(T.none);
+        Shows(T.terminalDistance); // the second trigger volume, on the way to the gate
+        Close(T.terminalDistance, T.none);
+        Until(() => x.AirplaneState == S.StopEngine);
+        x.avController.NextAirplaneState(); // engine stopped
+        Shows(T.pressHandling);
+        panel.MainButtonClick();
+        Shows(T.pressStairs);
+        t.actionStrip.btnsList[0].Click();
+        Shows(T.chooseStairs);
+        var picker = (AirplaneOptionPicker)t.optionPicker;
+        ((AirplaneOptionPickerButton)picker.GetComponentInChildren<AirplaneOptionPickerButton>()).SendVehicle();
+        Shows(T.none);
+        var control = x.airplaneController;
+        control.isPersonsOut = true; // the stairs have brought the people out
+        Shows(T.reverseNote);
+        Assert.Equal(Vector3.zero, x.AirplaneCard.transform.localScale);
+        Close(T.reverseNote, T.pressBaggage);
+        VehicleController.ActiveVehicle = baggage;
+        Shows(T.pressReverseHandling);
+        baggage.GetPlanesWaitingForHandling(null);
+        Shows(T.choosePlane);
+        baggage.StartHandle(x, true);
+        Shows(T.none);
+        Assert.Equal((Vector3)Vector2.one, x.AirplaneCard.transform.localScale);
+        control.isBaggageOut = true;
+        Shows(T.greatfinishyourself);
+        Close(T.greatfinishyourself, T.none);
+        control.isFueledUp = true; // by the fuel truck, from its tank
+        fuel.fuelCurrentCapacity -= 30;
+        Shows(T.explainfuel);
+        Close(T.explainfuel, T.pressFuel);
+        VehicleController.ActiveVehicle = fuel;
+        Shows(T.refuel);
+        fuel.SpecialAction();
+        Shows(T.greatfinishyourself); // shown again once the truck goes to refill
+        Close(T.greatfinishyourself, T.none);
+        x.AirplaneCard.ActivateCard();
+        panel.MainButtonClick();
+        t.actionStrip.btnsList[4].Click(); // people in
+        Shows(T.busNote);
+        Close(T.busNote, T.pressBus);
+        VehicleController.ActiveVehicle = bus;
+        Shows(T.sendBus);
+        bus.SpecialAction();
+        Shows(T.none);
+        control.isPersonsIn = control.isBaggageIn = true;
+        Shows(T.pressPlaneCard, false); // closed by the player at the start
+        x.AirplaneCard.ActivateCard();
+        Shows(T.pressTaxi);
+        panel.MainButtonClick();
+        Until(() => x.AirplaneState == S.StartEngine);
+        x.avController.NextAirplaneState(); // engine started
+        Shows(T.pressTakeOff, seconds: 100);
+        panel.MainButtonClick();
+        Shows(T.none);
     }
 }
