@@ -167,7 +167,10 @@ namespace UnityEngine
             }
             return GameLoop.StartCoroutine(this, routine);
         }
-        public void StopCoroutine(Coroutine routine) => GameLoop.StopCoroutines(this, routine);
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null) GameLoop.StopCoroutines(this, routine);
+        }
         public void StopCoroutine(IEnumerator routine)
         {
             foreach (var c in GameLoop.coroutines.ToArray())
