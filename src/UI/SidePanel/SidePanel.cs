@@ -90,7 +90,7 @@ namespace UI.SidePanel {
             }
 
             if (gameObject.activeInHierarchy) {
-                StartCoroutine(Show());
+                show = StartCoroutine(Show());
             }
         }
 
@@ -106,7 +106,7 @@ namespace UI.SidePanel {
             }
 
             if (hidePanel && gameObject.activeInHierarchy) {
-                StartCoroutine(Hide());
+                hide = StartCoroutine(Hide());
             }
 
             if (_actionStrip) {

@@ -95,7 +95,7 @@ namespace UI.SidePanel
                     StopCoroutine(show);
                 }
             }
-            StartCoroutine(Show());
+            show = StartCoroutine(Show());
         }
 
         public virtual void Close()
@@ -113,7 +113,7 @@ namespace UI.SidePanel
             }
 
             if (gameObject.activeInHierarchy)
-                StartCoroutine(Hide());
+                hide = StartCoroutine(Hide());
             activeActionStripButton = null;
         }
 

@@ -55,7 +55,7 @@ namespace UI.SidePanel
                     StopCoroutine(show);
                 }
             }
-            StartCoroutine(Show());
+            show = StartCoroutine(Show());
         }
 
         public virtual void Close(bool hidePanel = true)
@@ -73,7 +73,7 @@ namespace UI.SidePanel
             }
 
             if (hidePanel)
-                StartCoroutine(Hide(8f));
+                hide = StartCoroutine(Hide(8f));
         }
 
         public void changePositionTo()

@@ -25,6 +25,7 @@ namespace UI.Canvas.GameUI {
 				instance = this;
 			} else if (instance != this) {
 				Destroy (this);
+				return;
 			}
             for (var x = 0; x < ToInstantiate.Count; x++)
 			{
