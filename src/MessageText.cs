@@ -58,7 +58,6 @@ public class MessageText : MonoBehaviour
                 msg.color = new Color32(244, 161, 66, 255);
                 break;
         }
-        msg.color = Color.black;
     }
 
 }

@@ -45,6 +45,8 @@ public static class InLevelScreen
             fuel.staffs = Go("Staffs", fuel.transform, typeof(Animator));
             fuel.startSound = AudioClip.Create("Start", 5);
             fuel.stopSound = AudioClip.Create("Stop", 1);
+            fuel.hasSpecialAction = true;
+            fuel.specialActionBtnBg = Sprite.Create("Refill");
             d.VehiclesData.Fuels.Add(new VehiclesData.ld_VehiclePrefab { Vehicle = fuel });
             return d;
         });

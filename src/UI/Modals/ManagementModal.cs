@@ -97,7 +97,10 @@ namespace UI.Modals
         {
             yield return base.IE_ShowModal(show);
             if (!show)
+            {
                 ActiveTab.ShowContent(false);
+                ResetRefreshOnOpen();
+            }
         }
     }
 }
