@@ -21,14 +21,14 @@ using VT = VehiclesManager.VehicleType;
 
 public static class InLevelScreen
 {
-    // Level data with vehicles and upgrades: stairs cost 100 and 150 to upgrade (2 levels), the fuel truck holds 40
-    // units (60 at level 2), the hangar takes 1 airplane (2 at level 2, for 300).
+    // Level data with vehicles and upgrades: stairs cost 100, 150 to upgrade (2 levels), the fuel truck holds 40 units,
+    // the hangar takes 1 airplane (2 at level 2, for 300). The vehicles stand still (no speed).
     public static LevelData Data()
     {
         var d = NewData();
         var u = d.UpgradesData;
-        u.stairUpgrades = new[] { new ld_VehicleUpgrade { movementSpeed = 1 }, new ld_VehicleUpgrade { price = 150, movementSpeed = 2 } };
-        u.fuelUpgrades = new[] { new ld_FuelUpgrade { movementSpeed = 1, workSpeed = 1, capacity = 40 }, new ld_FuelUpgrade { price = 150, movementSpeed = 1, workSpeed = 1, capacity = 60 } };
+        u.stairUpgrades = new[] { new ld_VehicleUpgrade(), new ld_VehicleUpgrade { price = 150 } };
+        u.fuelUpgrades = new[] { new ld_FuelUpgrade { capacity = 40 }, new ld_FuelUpgrade { price = 150, capacity = 60 } };
         u.hangarUpgrades = new[] { new ld_HangarUpgrade { capacity = 1 }, new ld_HangarUpgrade { price = 300, capacity = 2 } };
         for (int i = 0; i < 2; i++)
         {
@@ -44,7 +44,6 @@ public static class InLevelScreen
             var fuel = Vehicle<FuelVehicle>("Fuel", "Fuel");
             fuel.staffs = Go("Staffs", fuel.transform, typeof(Animator));
             fuel.startSound = AudioClip.Create("Start", 5);
-            fuel.stopSound = AudioClip.Create("Stop", 1);
             fuel.hasSpecialAction = true;
             fuel.specialActionBtnBg = Sprite.Create("Refill");
             d.VehiclesData.Fuels.Add(new VehiclesData.ld_VehiclePrefab { Vehicle = fuel });
@@ -72,16 +71,14 @@ public static class InLevelScreen
         var camera = Go("Main Camera", null, typeof(Camera), typeof(SyvoTra.MobileTouchCamera), typeof(CameraTargetFollower));
         camera.tag = "MainCamera";
         camera.transform.SetPositionAndRotation(new Vector3(0, 100, 20), Quaternion.Euler(90, 0, 0));
-        camera.GetComponent<Camera>().orthographic = true;
-        camera.GetComponent<Camera>().orthographicSize = 60;
+        var view = camera.GetComponent<Camera>();
+        (view.orthographic, view.orthographicSize) = (true, 60);
         camera.GetComponent<CameraTargetFollower>().airplaneAnimationZoom = 60;
         var vm = Add<VehiclesManager>("VehiclesManager");
         vm.stairStartLocations = new Point[4];
         for (int i = 0; i < 4; i++) (vm.stairStartLocations[i] = Point("Stairs Start", null)).transform.position = new Vector3(-30 + 8 * i, 0, 50);
         (vm.fuelStartLocations = new[] { Point("Fuel Start", null) })[0].transform.position = new Vector3(30, 0, 50);
-        vm.fuelRefuelPointIn = Go("Refuel In", null).transform;
-        vm.fuelRefuelPointIn.position = new Vector3(30, 0, 45);
-        vm.fuelRefuelPointOut = Go("Refuel Out", null).transform;
+        (vm.fuelRefuelPointIn = Go("Refuel In", null).transform).position = new Vector3(30, 0, 45);
     }
 
     static T Vehicle<T>(string name, string tag) where T : VehicleController
@@ -104,8 +101,7 @@ public static class InLevelScreen
         var strip = UI<AirplaneActionStrip>("Action Strip", ap.transform);
         UI<HorizontalLayoutGroup>("Row", strip.transform);
         Set(strip, "_btnsList", new List<sp_actionStripButton> { Strip<PersonsOutActionStripButton>("Persons Out", VT.Stairs),
-            Strip<BaggageOutActionStripButton>("Baggage Out", VT.Baggage), Strip<FuelActionStripButton>("Fuel", VT.Fuel),
-            Strip<PersonsInActionStripButton>("Persons In", VT.Stairs), Strip<BaggageInActionStripButton>("Baggage In", VT.Baggage) });
+            Strip<FuelActionStripButton>("Fuel", VT.Fuel), Strip<PersonsInActionStripButton>("Persons In", VT.Stairs) });
         Set(strip, "_hangarButtonWrapper", Go("Hangar", strip.transform, typeof(RectTransform)).transform);
         Set(strip, "_hangarButton", Strip<HangarActoinStripButton>("Hangar Button", VT.Fuel));
         var picker = UI<AirplaneOptionPicker>("Option Picker", ap.transform);
@@ -128,10 +124,7 @@ public static class InLevelScreen
 
     static T Strip<T>(string name, VT type) where T : AirplaneActionStripButton
     {
-        var b = UI<T>(name, null);
-        b.gameObject.AddComponent<Image>();
-        b.gameObject.AddComponent<Button>();
-        b.gameObject.AddComponent<CanvasGroup>();
+        var b = Go(name, null, typeof(RectTransform), typeof(Image), typeof(Button), typeof(CanvasGroup)).AddComponent<T>();
         UI<Image>("Icon", b.transform);
         UI<Image>("Overlay", b.transform);
         b.vehicleType = type;
@@ -180,23 +173,13 @@ public static class InLevelScreen
         return Wire(c);
     }
 
-    // Sets a serialized field the scene's wiring sets, private ones included.
-    public static void Set(object o, string field, object value)
+    // A serialized field the scene's wiring sets, private ones included.
+    static FieldInfo Field(object o, string name)
     {
         for (var t = o.GetType(); t != null; t = t.BaseType)
-            if (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f)
-            {
-                f.SetValue(o, value);
-                return;
-            }
-        throw new MissingFieldException(o.GetType().Name, field);
+            if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;
+        throw new MissingFieldException(o.GetType().Name, name);
     }
-
-    public static T Get<T>(object o, string field)
-    {
-        for (var t = o.GetType(); t != null; t = t.BaseType)
-            if (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f)
-                return (T)f.GetValue(o);
-        throw new MissingFieldException(o.GetType().Name, field);
-    }
+    public static void Set(object o, string field, object value) => Field(o, field).SetValue(o, value);
+    public static T Get<T>(object o, string field) => (T)Field(o, field).GetValue(o);
 }

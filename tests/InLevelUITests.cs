@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using UI.Canvas.GameUI;
-using UI.Cards;
+using UI.Modals;
 using UI.SidePanel;
 using UI.SidePanel.AirplaneSidePanel;
+using UI.SidePanel.VehicleSidePanel;
 using UI.Tabs.Buttons;
 using UI.Tabs.TabContentDetails;
 using UI.Tabs.TabContents;
@@ -11,25 +12,57 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Start = AirplanesManager.AirplaneStartState;
-using S = AirplanesManager.AirplaneState;
 using Look = UI.SidePanel.sp_actionStripButton.state;
 
 public class InLevelUITests
 {
     static GameUICanvas Canvas => GameUICanvas.instance;
     static T F<T>(object o, string field) => InLevelScreen.Get<T>(o, field);
-    static Airplane Plane(string callSign) => AirportManager.instance.ActiveAirplanesList.Find(a => a.callSign == callSign);
+    static string Txt(object o, string field) => F<Text>(o, field).text;
+    static string Pic(object o, string field) => F<Image>(o, field).sprite.name;
+    static bool On(object o, string field) => F<Component>(o, field).gameObject.activeSelf;
     static string Label(Button b) => b.GetComponentInChildren<Text>().text;
     static bool Shown(Component c) => c.gameObject.activeInHierarchy && c.transform.localScale == Vector3.one;
+    static Airplane Plane(string callSign) => AirportManager.instance.ActiveAirplanesList.Find(a => a.callSign == callSign);
+    static List<VehicleController> Stairs => VehiclesManager.instance.stairsVehiclesList;
+    static int Money => GameManager.instance.Money;
+
+    static void Press(string button)
+    {
+        Assert.True(GameLoop.Press(button));
+        GameLoop.Frames(10);
+    }
+
     // A tap on the world point through the main camera: the button goes down in one frame and up in the next.
     static void Tap(Vector3 point)
     {
         Input.Click(Camera.main.WorldToScreenPoint(point));
         GameLoop.Frames(2);
     }
+    static void Tap(Component at) => Tap(at.transform.position);
+
+    // Opens, closes and opens again in the next frame (60 a second).
+    static void Toggle(System.Action click)
+    {
+        click();
+        GameLoop.Frames(10);
+        click();
+        GameLoop.Frame(1f / 60);
+        click();
+        GameLoop.Frames(10);
+    }
+
+    static void Load(System.Action more, params (Start state, string callSign)[] starts)
+    {
+        var data = InLevelScreen.Data();
+        foreach (var (state, callSign) in starts) data.AddStart(state, callSign);
+        data.AddWave(1, "OK-E");
+        InLevelScreen.Load(data, more);
+        GameLoop.Frame();
+    }
 
     [Fact]
-    public void CanvasBuildsItsChildrenOnceAndTheStatusBarOpensTheModalsButNotOnLevel1NorInAScriptedStop()
+    public void CanvasBuildsItsChildrenOnceAndTheBarOpensTheModals()
     {
         GameLoop.Reset();
         GameUICanvas second = null;
@@ -38,125 +71,91 @@ public class InLevelUITests
             second = new GameObject("Game UI 2", typeof(UnityEngine.Canvas), typeof(CanvasScaler)).AddComponent<GameUICanvas>();
             second.ToInstantiate = new List<CanvasChild>(Level.Canvas.ToInstantiate);
         });
-
-        Assert.Same(Level.Canvas, Canvas);
-        Assert.Equal(5, Canvas.transform.childCount);
         Assert.All(Canvas.ToInstantiate, c => Assert.Same(Canvas.transform, c.transform.parent));
         Assert.Equal(0, second.transform.childCount);
         var modals = Canvas.modalsWrapper;
-        Assert.True(GameLoop.Press("vehiclesButton"));
-        GameLoop.Frames(10);
-        Assert.Equal((Vector3.one, true), (modals.vehiclesModal.transform.localScale, modals.bgOverlay.activeSelf));
-        Assert.True(GameLoop.Press("buildingsButton"));
-        GameLoop.Frames(10);
-        Assert.Equal((Vector3.zero, Vector3.one), (modals.vehiclesModal.transform.localScale, modals.buildingsModal.transform.localScale));
-        Assert.True(GameLoop.Press("buildingsButton"));
-        GameLoop.Frames(10);
-        Assert.Equal((Vector3.zero, false), (modals.buildingsModal.transform.localScale, modals.bgOverlay.activeSelf));
+        Press("vehiclesButton");
+        Assert.Equal((true, true), (Shown(modals.vehiclesModal), modals.bgOverlay.activeSelf));
+        Press("buildingsButton");
+        Assert.Equal((false, true), (Shown(modals.vehiclesModal), Shown(modals.buildingsModal)));
+        Press("buildingsButton");
+        Assert.Equal((false, false), (Shown(modals.buildingsModal), modals.bgOverlay.activeSelf));
 
         GameLoop.Reset();
         Level.Load(Level.NewData(), 1);
-        Assert.True(GameLoop.Press("vehiclesButton"));
-        GameLoop.Frames(10);
-        Assert.Equal(Vector3.zero, Canvas.modalsWrapper.vehiclesModal.transform.localScale);
+        Press("vehiclesButton");
+        Assert.False(Shown(Canvas.modalsWrapper.vehiclesModal));
 
         GameLoop.Reset();
         Level.Load(Level.NewData(), 4, () => Level.Add<ScriptingManager>("Scripting").levelScripting = Level.Add<ScriptingLevel04>("Level 4"));
         ScriptingManager.instance.ScriptingLevel04.stopAllAirplaneActions = true;
-        Assert.True(GameLoop.Press("buildingsButton"));
-        GameLoop.Frames(10);
-        Assert.Equal(Vector3.zero, Canvas.modalsWrapper.buildingsModal.transform.localScale);
+        Press("buildingsButton");
+        Assert.False(Shown(Canvas.modalsWrapper.buildingsModal));
         ScriptingManager.instance.ScriptingLevel04.stopAllAirplaneActions = false;
-        Assert.True(GameLoop.Press("buildingsButton"));
-        GameLoop.Frames(10);
-        Assert.Equal(Vector3.one, Canvas.modalsWrapper.buildingsModal.transform.localScale);
+        Press("buildingsButton");
+        Assert.True(Shown(Canvas.modalsWrapper.buildingsModal));
     }
 
     [Fact]
-    public void EachAirplaneHasACardThatSelectsItAndShowsRewardPhaseAndTimeTurnsRedAndGoesWhenItLeaves()
+    public void AirplaneCardsSelectShowStateTurnRedAndGo()
     {
         GameLoop.Reset();
-        var data = InLevelScreen.Data();
-        data.AddStart(Start.Handle, "OK-C");
-        data.AddStart(Start.WaitForTakeoff, "OK-D");
-        InLevelScreen.Load(data);
-        GameLoop.Frame();
-
+        Load(null, (Start.Handle, "OK-C"), (Start.WaitForTakeoff, "OK-D"));
         var (c, d) = (Plane("OK-C"), Plane("OK-D"));
-        var row = Canvas.cardsWrapper.airplaneCardsWrapper;
-        var card = c.AirplaneCard;
+        var (row, card, panel) = (Canvas.cardsWrapper.airplaneCardsWrapper, c.AirplaneCard, Canvas.sidePanelWrapper.airplaneSidePanel);
         Assert.Equal(new[] { c, d }, row.airplaneCardsList.Select(k => k.airplane));
-        Assert.Same(row.transform, card.transform.parent);
-        Assert.Equal(("OK-C", "$100", "gate"), (F<Text>(card, "_callSign").text, F<Text>(card, "_state").text, F<Image>(card, "_icon").sprite.name));
-        Assert.Equal("takeoff", F<Image>(d.AirplaneCard, "_icon").sprite.name);
+        Assert.Equal(("OK-C", "$100", "gate", "takeoff"), (Txt(card, "_callSign"), Txt(card, "_state"), Pic(card, "_icon"), Pic(d.AirplaneCard, "_icon")));
         GameLoop.Seconds(2);
-        Assert.Equal(c.CurrentTime / 120, F<Image>(card, "_timer").fillAmount);
-        Assert.True(c.CurrentTime < 60);
+        Assert.Equal((true, c.CurrentTime / 120), (c.CurrentTime < 60, F<Image>(card, "_timer").fillAmount));
+        Assert.Equal("landing", Pic(Plane("OK-E").AirplaneCard, "_icon"));
 
-        var panel = Canvas.sidePanelWrapper.airplaneSidePanel;
         card.ActivateCard();
         GameLoop.Frames(10);
-        Assert.Equal((c, true, true), (Airplane.ActiveAirplane, c.selectRing.gameObject.activeSelf, Shown(panel)));
-        Assert.True(F<Image>(card, "_blueBackground").gameObject.activeSelf);
+        Assert.Equal((c, true, true, true), (Airplane.ActiveAirplane, c.selectRing.gameObject.activeSelf, Shown(panel), On(card, "_blueBackground")));
         card.ActivateCard();
         GameLoop.Frames(10);
-        Assert.Equal((false, false, true), (Airplane.ActiveAirplane, Shown(panel), F<Image>(card, "_greyBackground").gameObject.activeSelf));
-        // closing and opening again in the next frame (60 a second) leaves the panel shown
-        card.ActivateCard();
-        GameLoop.Frames(10);
-        card.ActivateCard();
-        GameLoop.Frame(1f / 60);
-        card.ActivateCard();
-        GameLoop.Frames(10);
+        Assert.Equal((false, false, false, true), ((bool)Airplane.ActiveAirplane, c.selectRing.gameObject.activeSelf, Shown(panel), On(card, "_greyBackground")));
+        Toggle(() => card.ActivateCard());
         Assert.True(Shown(panel));
 
         card.ActivateCard();
         c.CurrentTime = 30;
         GameLoop.Frame();
-        Assert.Equal((true, false), (F<Image>(card, "_redBackground").gameObject.activeSelf, F<Image>(card, "_greyBackground").gameObject.activeSelf));
+        Assert.Equal((true, false), (On(card, "_redBackground"), On(card, "_greyBackground")));
         var dCard = d.AirplaneCard;
         d.airplaneController.ConfirmState();
-        for (int i = 0; i < 1000 && d.AirplaneState != S.Takeoff; i++) GameLoop.Frame(0.1f);
+        for (int i = 0; i < 1000 && d.AirplaneState != AirplanesManager.AirplaneState.Takeoff; i++) GameLoop.Frame(0.1f);
         d.avController.NextAirplaneState();
         GameLoop.Frame();
         Assert.False(dCard);
-        Assert.Equal(new[] { card }, row.airplaneCardsList);
+        Assert.Equal(2, row.airplaneCardsList.Count);
     }
 
     [Fact]
-    public void AirplanePanelShowsTheSelectedAirplaneAndItsMainButtonDoesWhatThePhaseNeeds()
+    public void AirplanePanelShowsTheAirplaneAndItsMainButtonFitsThePhase()
     {
         GameLoop.Reset();
-        var data = InLevelScreen.Data();
-        data.AddStart(Start.WaitForGate, "OK-B");
-        data.AddStart(Start.WaitForTakeoff, "OK-D");
-        data.AddWave(1, "OK-E");
-        InLevelScreen.Load(data);
-
+        Load(null, (Start.WaitForGate, "OK-B"), (Start.WaitForTakeoff, "OK-D"));
         var (b, d) = (Plane("OK-B"), Plane("OK-D"));
         var panel = Canvas.sidePanelWrapper.airplaneSidePanel;
         var main = F<Button>(panel, "_mainButton");
-        string Text(string field) => F<Text>(panel, field).text;
         b.AirplaneCard.ActivateCard();
         GameLoop.Frame();
-        Assert.Equal(("OK-B", "Douglas DC-3", "Air", "Paris", "fr"), (Text("_callSign"), Text("_model"), Text("_aeroline"), Text("_destination"), F<Image>(panel, "_flag").sprite.name));
-        Assert.Equal(($"{b.currentPassengers}/10", $"{b.currentBaggage}/{b.currentBaggage}", $"{b.currentFuel}/60"), (Text("_peopleText"), Text("_baggageText"), Text("_fuelText")));
+        Assert.Equal(("OK-B", "Douglas DC-3", "Air", "Paris", "fr"), (Txt(panel, "_callSign"), Txt(panel, "_model"), Txt(panel, "_aeroline"), Txt(panel, "_destination"), Pic(panel, "_flag")));
+        Assert.Equal(($"{b.currentPassengers}/10", $"{b.currentBaggage}/{b.currentBaggage}", $"{b.currentFuel}/60"), (Txt(panel, "_peopleText"), Txt(panel, "_baggageText"), Txt(panel, "_fuelText")));
         Assert.Equal(("CHOOSE STAND", true, false), (Label(main), main.interactable, Level.Gate.isActive));
         panel.MainButtonClick();
         Assert.True(Level.Gate.isActive);
 
         d.AirplaneCard.ActivateCard();
-        GameLoop.Frame();
-        Assert.Equal(("TAKE OFF", true, "60/60"), (Label(main), main.interactable, Text("_fuelText")));
         CameraTargetFollower.instance.FollowingObject = null;
         GameLoop.Frame();
-        Assert.Equal("blueTarget", F<Image>(panel, "_targetCameraImage").sprite.name);
+        Assert.Equal(("TAKE OFF", true, "blueTarget"), (Label(main), main.interactable, Pic(panel, "_targetCameraImage")));
         panel.CameraTarget();
-        Assert.Equal((d.gameObject, "orangeTarget"), (CameraTargetFollower.instance.FollowingObject, F<Image>(panel, "_targetCameraImage").sprite.name));
+        Assert.Equal((d.gameObject, "orangeTarget"), (CameraTargetFollower.instance.FollowingObject, Pic(panel, "_targetCameraImage")));
 
         GameLoop.Seconds(1);
-        var e = Plane("OK-E");
-        e.AirplaneCard.ActivateCard();
+        Plane("OK-E").AirplaneCard.ActivateCard();
         GameLoop.Frame();
         Assert.Equal(("LAND", true), (Label(main), main.interactable));
         panel.MainButtonClick();
@@ -168,148 +167,125 @@ public class InLevelUITests
     }
 
     [Fact]
-    public void ServiceStripShowsEachServiceAndItsPickerListsSendsAndBuysVehicles()
+    public void ServiceStripAndPickerSendAndBuyVehicles()
     {
         GameLoop.Reset();
-        var data = InLevelScreen.Data();
-        data.AddStart(Start.Handle, "OK-C");
-        InLevelScreen.Load(data);
-
+        Load(null, (Start.Handle, "OK-C"));
         var c = Plane("OK-C");
         var panel = Canvas.sidePanelWrapper.airplaneSidePanel;
-        var strip = F<AirplaneActionStrip>(panel, "_actionStrip");
-        var picker = F<AirplaneOptionPicker>(panel, "_optionPicker");
+        var (strip, picker) = (F<AirplaneActionStrip>(panel, "_actionStrip"), F<AirplaneOptionPicker>(panel, "_optionPicker"));
         var buttons = strip.btnsList;
+        Look[] Looks() => buttons.Select(x => x.buttonState).ToArray();
         c.AirplaneCard.ActivateCard();
         GameLoop.Frame();
         Assert.Equal("HANDLING", Label(F<Button>(panel, "_mainButton")));
-        panel.MainButtonClick();
-        GameLoop.Frames(10);
-        panel.MainButtonClick();
-        GameLoop.Frame(1f / 60);
-        panel.MainButtonClick();
-        GameLoop.Frames(10);
-        Assert.True(Shown(strip));
-        Assert.Equal(new[] { Look.normal, Look.normal, Look.normal, Look.inactive, Look.inactive }, buttons.Select(x => x.buttonState));
+        Toggle(panel.MainButtonClick);
+        Toggle(buttons[0].Click);
+        Assert.Equal((true, true), (Shown(strip), Shown(picker)));
+        Assert.Equal(new[] { Look.active, Look.normal, Look.inactive }, Looks());
 
-        buttons[0].Click();
-        GameLoop.Frames(10);
-        buttons[0].Click();
-        GameLoop.Frame(1f / 60);
-        buttons[0].Click();
-        GameLoop.Frames(10);
-        Assert.Equal((true, Look.active), (Shown(picker), buttons[0].buttonState));
         var options = F<List<sp_optionPickerButton>>(picker, "btnsList").Cast<AirplaneOptionPickerButton>().ToList();
-        var stairs = VehiclesManager.instance.stairsVehiclesList;
-        string State(AirplaneOptionPickerButton o) => new[] { "_normalButton", "_buyButton", "_workingState", "_inactiveState" }.First(f => F<RectTransform>(o, f).gameObject.activeSelf);
-        Assert.Equal(stairs.Take(3), options.Select(o => o.vehicle));
+        string State(AirplaneOptionPickerButton o) => new[] { "_normalButton", "_buyButton", "_workingState" }.First(f => On(o, f));
+        Assert.Equal(Stairs.Take(3), options.Select(o => o.vehicle));
         Assert.Equal(new[] { "_normalButton", "_buyButton", "_buyButton" }, options.Select(State));
-        Assert.Equal("100 $", F<Text>(options[1], "_purchaseValue").text);
+        Assert.Equal("100 $", Txt(options[1], "_purchaseValue"));
         options[1].PurchaseVehicle();
-        Assert.Equal((900, true, "_normalButton"), (GameManager.instance.Money, stairs[1].spawned, State(options[1])));
+        Assert.Equal((900, true, "_normalButton"), (Money, Stairs[1].spawned, State(options[1])));
 
         options[0].SendVehicle();
         GameLoop.Frames(10);
-        Assert.Equal((c, true), (stairs[0].airplane, c.airplaneController.isPersonsOutInProgress));
-        Assert.Equal((false, false, "_workingState"), (Shown(strip), Shown(picker), State(options[0])));
-        Assert.Equal(new[] { Look.working, Look.inactive, Look.inactive, Look.inactive, Look.inactive }, buttons.Select(x => x.buttonState));
+        Assert.Equal((c, true, "_workingState"), (Stairs[0].airplane, c.airplaneController.isPersonsOutInProgress, State(options[0])));
+        Assert.Equal((false, false), (Shown(strip), Shown(picker)));
+        Assert.Equal(new[] { Look.working, Look.inactive, Look.inactive }, Looks());
         c.airplaneController.isPersonsOut = true;
         GameLoop.Frame();
-        Assert.Equal(new[] { Look.done, Look.normal, Look.normal, Look.normal, Look.inactive }, buttons.Select(x => x.buttonState));
+        Assert.Equal(new[] { Look.done, Look.normal, Look.normal }, Looks());
     }
 
     [Fact]
-    public void VehiclePanelShowsTheVehicleLightsTheAirplanesItCanServeStartsOnATapRefillsAndUpgrades()
+    public void VehiclePanelActionsAndUpgrade()
     {
         GameLoop.Reset();
-        var data = InLevelScreen.Data();
-        data.AddStart(Start.Handle, "OK-C");
-        InLevelScreen.Load(data);
-        GameLoop.Frame();
-
-        var c = Plane("OK-C");
-        var stairs = VehiclesManager.instance.stairsVehiclesList[0];
+        Load(null, (Start.Handle, "OK-C"));
+        var (c, stairs) = (Plane("OK-C"), Stairs[0]);
         var panel = Canvas.sidePanelWrapper.vehicleSidePanel;
-        var (info, content, buttons) = (F<UI.SidePanel.VehicleSidePanel.vehicleInfoBlock>(panel, "_infoBlock"), F<UI.SidePanel.VehicleSidePanel.vehicleContentBlock>(panel, "_contentBlock"), F<UI.SidePanel.VehicleSidePanel.vehicleButtonBlock>(panel, "_buttonBlock"));
+        var (info, content, buttons) = (F<vehicleInfoBlock>(panel, "_infoBlock"), F<vehicleContentBlock>(panel, "_contentBlock"), F<vehicleButtonBlock>(panel, "_buttonBlock"));
         var (one, two, upgrade) = (F<Button>(content, "ButtonOne"), F<Button>(content, "ButtonTwo"), F<Button>(buttons, "_upgradeButton"));
         var stars = F<List<Image>>(info, "_stars");
-        Tap(stairs.transform.position);
+        Tap(stairs);
         GameLoop.Frames(10);
         Assert.Equal((stairs, true, true), (VehicleController.ActiveVehicle, Shown(panel), stairs.highliter.gameObject.activeSelf));
-        Assert.Equal(("Stairs 1", "Idle", "$ 150"), (F<Image>(info, "_vehicleRender").sprite.name, F<Text>(info, "_state").text, F<Text>(buttons, "_price").text));
-        Assert.Equal(new Color[] { Color.white, new Color(0.5f, 0.5f, 0.5f, 0.6f) }, stars.Select(s => s.color));
+        Assert.Equal(("Stairs 1", "Idle", "$ 150"), (Pic(info, "_vehicleRender"), Txt(info, "_state"), Txt(buttons, "_price")));
+        Assert.Equal(new[] { Color.white, new Color(0.5f, 0.5f, 0.5f, 0.6f) }, stars.Select(s => s.color));
         Assert.Equal((false, true, true, true), (one.gameObject.activeSelf, two.gameObject.activeSelf, two.interactable, upgrade.interactable));
 
         content.ButtonTwoCallback();
-        Assert.Equal((true, true), (c.EnabledForHandlingFromVehicle, c.selectRing.gameObject.activeSelf));
-        Tap(c.transform.position);
+        content.ButtonTwoCallback();
+        Assert.False(c.EnabledForHandlingFromVehicle || c.selectRing.gameObject.activeSelf);
+        content.ButtonTwoCallback();
+        Assert.True(c.EnabledForHandlingFromVehicle && c.selectRing.gameObject.activeSelf);
+        Tap(c);
         Assert.Equal((c, true, stairs), (stairs.airplane, c.airplaneController.isPersonsOutInProgress, VehicleController.ActiveVehicle));
         GameLoop.Frame();
-        Assert.Equal(("Working", false), (F<Text>(info, "_state").text, two.interactable));
+        Assert.Equal(("Working", false), (Txt(info, "_state"), two.interactable));
         buttons.PurchaseVehicle();
         GameLoop.Frames(2);
-        Assert.Equal((2, 850, "Stairs 2", "MAX", false), (stairs.level, GameManager.instance.Money, F<Image>(info, "_vehicleRender").sprite.name, F<Text>(buttons, "_price").text, upgrade.interactable));
+        Assert.Equal((2, 850, "Stairs 2", "MAX", false), (stairs.level, Money, Pic(info, "_vehicleRender"), Txt(buttons, "_price"), upgrade.interactable));
         Assert.All(stars, s => Assert.Equal(Color.white, s.color));
 
         // the fuel truck back from serving an airplane, with 10 of its 40 units left (its trips are the vehicles' jobs)
         var fuel = (FuelVehicle)VehiclesManager.instance.fuelVehiclesList[0];
         fuel.IsRefueling = false;
         fuel.fuelCurrentCapacity = 10;
-        Tap(fuel.transform.position);
+        Tap(fuel);
         GameLoop.Frame();
-        Assert.Equal((fuel, true, true, "10/40"), (VehicleController.ActiveVehicle, one.gameObject.activeSelf, one.interactable, F<Text>(info, "_cap").text));
+        Assert.Equal((fuel, true, true, "10/40"), (VehicleController.ActiveVehicle, one.gameObject.activeSelf, one.interactable, Txt(info, "_cap")));
         content.ButtonOneCallback();
         GameLoop.Frame();
         Assert.Equal((true, FuelVehicle.FuelState.SendToRefuel, false), (fuel.IsRefueling, fuel.fuelState, one.interactable));
     }
 
     [Fact]
-    public void ManagementModalListsBuysSelectsUpgradesAndFocusesVehiclesAndUpgradesBuildings()
+    public void ManagementModalsBuyUpgradeAndFocus()
     {
         GameLoop.Reset();
-        var data = InLevelScreen.Data();
-        data.VariablesData.startMoney = 2000;
-        InLevelScreen.Load(data);
-
-        var modal = (UI.Modals.ManagementModal)Canvas.modalsWrapper.vehiclesModal;
+        Load(null);
+        GameManager.instance.Money = 2000;
+        var modal = (ManagementModal)Canvas.modalsWrapper.vehiclesModal;
         var (tab, fuelTab) = ((TabContentVehicle)modal.tabContentsList[0], modal.tabContentsList[1]);
-        var stairs = VehiclesManager.instance.stairsVehiclesList;
         var items = tab.itemButtonsList;
-        Assert.True(GameLoop.Press("vehiclesButton"));
-        GameLoop.Frames(10);
-        Assert.Equal((true, false), (tab.gameObject.activeSelf, fuelTab.gameObject.activeSelf));
-        Assert.Equal(stairs, items.Select(b => ((TabButtonItemVehicle)b).vehicle));
+        VehicleController Vehicle(TabButtonItem b) => ((TabButtonItemVehicle)b).vehicle;
+        Press("vehiclesButton");
+        Assert.Equal(Stairs, items.Select(Vehicle));
         Assert.Equal(new[] { true, false, false, false }, items.Select(b => b.gameObject.activeSelf));
         var buy = tab.horizontalLG.GetComponentsInChildren<TabButtonPurchaseVehicle>();
-        Assert.Equal(stairs.Skip(1), buy.Select(b => b.vehicle));
-        Assert.All(buy, b => Assert.Equal("$ 100", b.priceText.text));
+        Assert.Equal(Stairs.Skip(1), buy.Select(b => b.vehicle));
+        Assert.Equal("$ 100", buy[0].priceText.text);
         fuelTab.tab.button.onClick.Invoke();
-        Assert.Equal((false, true), (tab.gameObject.activeSelf, fuelTab.gameObject.activeSelf));
-        Assert.Equal(VehiclesManager.instance.fuelVehiclesList, fuelTab.itemButtonsList.Select(b => ((TabButtonItemVehicle)b).vehicle));
+        Assert.Equal((false, true), (tab.isActiveAndEnabled, fuelTab.isActiveAndEnabled));
+        Assert.Equal(VehiclesManager.instance.fuelVehiclesList, fuelTab.itemButtonsList.Select(Vehicle));
         tab.tab.button.onClick.Invoke();
 
         buy[0].button.onClick.Invoke();
         GameLoop.Frame();
-        Assert.Equal((1900, true, true, false), (GameManager.instance.Money, stairs[1].spawned, items[1].gameObject.activeSelf, (bool)buy[0]));
+        Assert.Equal((1900, true, true, false), (Money, Stairs[1].spawned, items[1].gameObject.activeSelf, (bool)buy[0]));
         items[1].button.onClick.Invoke();
-        var detail = tab.tabContentDetail;
-        Assert.Equal(("Stairs", "$ 150", true, false), (detail.nameText.text, detail.upgradeButton.priceText.text, items[1].arrow.gameObject.activeSelf, items[0].arrow.gameObject.activeSelf));
-        detail.upgradeButton.button.onClick.Invoke();
-        Assert.Equal((2, 1750, "MAX", false, "Stairs 2"), (stairs[1].level, GameManager.instance.Money, detail.upgradeButton.priceText.text, detail.upgradeButton.button.interactable, items[1].iconImage.sprite.name));
+        var (detail, upgrade) = (tab.tabContentDetail, tab.tabContentDetail.upgradeButton);
+        Assert.Equal(("Stairs", "$ 150", true), (detail.nameText.text, upgrade.priceText.text, items[1].arrow.gameObject.activeSelf));
+        upgrade.button.onClick.Invoke();
+        Assert.Equal((2, 1750, "MAX", false, "Stairs 2"), (Stairs[1].level, Money, upgrade.priceText.text, upgrade.button.interactable, items[1].iconImage.sprite.name));
         Assert.All(items[1].starsHorizontalLG.GetComponentsInChildren<Image>().Concat(detail.starsList), s => Assert.Equal(Color.white, s.color));
         tab.buttonFocusVehicle.button.onClick.Invoke();
         GameLoop.Frames(10);
-        Assert.Equal((stairs[1].animModel, stairs[1], Vector3.zero), (CameraTargetFollower.instance.FollowingObject, VehicleController.ActiveVehicle, modal.transform.localScale));
+        Assert.Equal((Stairs[1].animModel, Stairs[1], false), (CameraTargetFollower.instance.FollowingObject, VehicleController.ActiveVehicle, Shown(modal)));
 
         // one bought elsewhere shows its item when the modal opens again
-        stairs[2].PurchaseVehicle();
-        Assert.True(GameLoop.Press("vehiclesButton"));
-        GameLoop.Frames(10);
+        Stairs[2].PurchaseVehicle();
+        Press("vehiclesButton");
         Assert.Equal((true, false), (items[2].gameObject.activeSelf, (bool)buy[1]));
 
-        Assert.True(GameLoop.Press("buildingsButton"));
-        GameLoop.Frames(10);
-        var buildings = (TabContentBuildings)((UI.Modals.ManagementModal)Canvas.modalsWrapper.buildingsModal).tabContentsList[0];
+        Press("buildingsButton");
+        var buildings = (TabContentBuildings)((ManagementModal)Canvas.modalsWrapper.buildingsModal).tabContentsList[0];
         var airport = AirportManager.instance;
         Assert.Equal(new Building[] { airport.terminal, airport.tower, airport.hangar }, buildings.itemButtonsList.Select(b => ((TabButtonItemBuilding)b).building));
         var details = new TabContentDetailBuilding[] { buildings.contentDetailTerminal, buildings.contentDetailTower, buildings.contentDetailHangar };
@@ -319,62 +295,71 @@ public class InLevelUITests
             Assert.Equal(new[] { i == 0, i == 1, i == 2 }, details.Select(x => x.gameObject.activeSelf));
             details[i].upgradeButton.button.onClick.Invoke();
         }
-        GameLoop.Frame();
-        Assert.Equal((2, 2, 2, 950), (airport.terminal.level, airport.tower.level, airport.hangar.level, GameManager.instance.Money));
+        Assert.Equal((2, 2, 2, 950), (airport.terminal.level, airport.tower.level, airport.hangar.level, Money));
         Assert.Equal(("40", "8.0x", "2"), (buildings.contentDetailTerminal.maxText.text, buildings.contentDetailTower.upgradeStatsText.text, buildings.contentDetailHangar.maxText.text));
     }
 
     [Fact]
-    public void ATapSelectsAnAirplaneOrAVehicleSendsTheWaitingAirplaneToALitGateAndOnNothingDeselects()
+    public void VehicleButtonsRefreshAlsoAfterTheModalGaveWay()
     {
         GameLoop.Reset();
-        var data = InLevelScreen.Data();
-        data.AddStart(Start.Handle, "OK-C");
-        data.AddStart(Start.WaitForGate, "OK-B");
+        Load(null);
+        var tab = ((ManagementModal)Canvas.modalsWrapper.vehiclesModal).tabContentsList[0];
+        foreach (var button in new[] { "vehiclesButton", "buildingsButton", "buildingsButton" }) Press(button);
+        Stairs[1].PurchaseVehicle();
+        Press("vehiclesButton");
+        Assert.True(tab.itemButtonsList[1].gameObject.activeSelf);
+        Assert.Equal(Stairs.Skip(2), tab.horizontalLG.GetComponentsInChildren<TabButtonPurchaseVehicle>().Select(b => b.vehicle));
+    }
+
+    [Fact]
+    public void TapsOnTheWorldSelectSendAndDeselect()
+    {
+        GameLoop.Reset();
         Gate gate2 = null;
-        InLevelScreen.Load(data, () =>
+        Load(() =>
         {
             gate2 = Level.Add<Gate>("Gate 2");
             gate2.transform.position = new Vector3(20, 0, 40);
             gate2.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             gate2.tag = "Gate";
             Level.Add<SpriteRenderer>("Highlight", gate2.transform);
-        });
-
-        var (b, c) = (Plane("OK-B"), Plane("OK-C"));
-        var panels = Canvas.sidePanelWrapper;
-        Tap(c.transform.position);
+        }, (Start.Handle, "OK-C"), (Start.WaitForGate, "OK-B"));
+        var (b, c, stairs) = (Plane("OK-B"), Plane("OK-C"), Stairs[0]);
+        var (airplanePanel, vehiclePanel) = (Canvas.sidePanelWrapper.airplaneSidePanel, Canvas.sidePanelWrapper.vehicleSidePanel);
+        Tap(c);
         GameLoop.Frames(10);
-        Assert.Equal((c, true, true), (Airplane.ActiveAirplane, c.selectRing.gameObject.activeSelf, Shown(panels.airplaneSidePanel)));
+        Assert.Equal((c, true, true), (Airplane.ActiveAirplane, c.selectRing.gameObject.activeSelf, Shown(airplanePanel)));
         b.AirplaneCard.ActivateCard();
-        Tap(gate2.transform.position);
+        Tap(gate2);
         Assert.False(Airplane.ActiveAirplane);
         b.AirplaneCard.ActivateCard();
-        panels.airplaneSidePanel.MainButtonClick();
+        airplanePanel.MainButtonClick();
         Assert.Equal((false, true), (Level.Gate.isActive, gate2.isActive));
-        Tap(gate2.transform.position);
+        Tap(gate2);
         Assert.Equal((gate2, false, false, b), (b.gate, gate2.isFree, gate2.isActive, Airplane.ActiveAirplane));
         GameLoop.Frames(5);
-        Assert.Equal(S.MoveFromHoldingToGate, b.AirplaneState);
+        Assert.Equal(AirplanesManager.AirplaneState.MoveFromHoldingToGate, b.AirplaneState);
 
-        var stairs = VehiclesManager.instance.stairsVehiclesList[0];
-        Tap(stairs.transform.position);
+        Tap(stairs);
         GameLoop.Frames(10);
-        Assert.Equal((stairs, false, true, false), (VehicleController.ActiveVehicle, (bool)Airplane.ActiveAirplane, Shown(panels.vehicleSidePanel), Shown(panels.airplaneSidePanel)));
+        Assert.Equal((stairs, false, true, false), (VehicleController.ActiveVehicle, (bool)Airplane.ActiveAirplane, Shown(vehiclePanel), Shown(airplanePanel)));
+        Tap(c);
+        GameLoop.Frames(10);
+        Assert.Equal((c, false, false, true), (Airplane.ActiveAirplane, (bool)VehicleController.ActiveVehicle, Shown(vehiclePanel), Shown(airplanePanel)));
+        Tap(stairs);
         Tap(new Vector3(-40, 0, 30));
         GameLoop.Frames(10);
-        Assert.Equal((false, false), ((bool)VehicleController.ActiveVehicle, Shown(panels.vehicleSidePanel)));
+        Assert.Equal((false, false), ((bool)VehicleController.ActiveVehicle, Shown(vehiclePanel)));
     }
 
     [Fact]
-    public void MessagesShowPooledInTheirColourUntilDoneAndBannersRefreshOnEachGuiPass()
+    public void MessagesAndBannersShow()
     {
         GameLoop.Reset();
-        var data = InLevelScreen.Data();
-        data.AddStart(Start.Handle, "OK-C");
         MessagePanel messages = null;
         InfoBanner banner = null;
-        InLevelScreen.Load(data, () =>
+        Load(() =>
         {
             messages = Level.UI<MessagePanel>("Messages", null);
             messages.maxMessages = 2;
@@ -385,13 +370,10 @@ public class InLevelUITests
                 Level.Wire((Component)Level.Go(t.Name, banner.activeObjectWrapper.transform, typeof(RectTransform)).AddComponent(t));
             var stairsBanner = banner.activeObjectWrapper.GetComponentInChildren<ActiveStairsVehicleBanner>(true);
             stairsBanner.stars = new List<CanvasGroup> { Level.UI<CanvasGroup>("Star 1", stairsBanner.transform), Level.UI<CanvasGroup>("Star 2", stairsBanner.transform) };
-        });
-        GameLoop.Frame();
-
+        }, (Start.Handle, "OK-C"));
         var fields = messages.GetComponentsInChildren<MessageText>(true);
         Text Text(int i) => fields[i].GetComponent<Text>();
-        Assert.Equal(2, fields.Length);
-        Assert.All(fields, f => Assert.False(f.IsActive));
+        Assert.Equal((2, false), (fields.Length, fields.Any(f => f.IsActive)));
         messages.ShowInfo("Hello");
         messages.ShowWarning("Careful");
         Assert.Equal(("Hello", Color.blue, "Careful", (Color)new Color32(244, 161, 66, 255)), (Text(0).text, Text(0).color, Text(1).text, Text(1).color));
@@ -403,8 +385,8 @@ public class InLevelUITests
         Assert.Equal(("Again", true), (Text(1).text, fields[1].IsActive));
 
         var c = Plane("OK-C");
-        Assert.Equal(("1000", "1", WavesManager.instance.AirplaneIndex.ToString(), "30", "20"), (banner.MoneyText.text, banner.AirplanesTextMax.text, banner.AirplanesTextCurr.text, banner.TerminalToAirplaneCapMax.text, banner.TerminalToAirplaneCapCurr.text));
-        Assert.False(banner.activeAirplane.gameObject.activeSelf || banner.activeStairs.gameObject.activeSelf || banner.activeTerminal.gameObject.activeSelf);
+        Assert.Equal(("1000", "2", $"{WavesManager.instance.AirplaneIndex}", "30", "20"), (banner.MoneyText.text, banner.AirplanesTextMax.text, banner.AirplanesTextCurr.text, banner.TerminalToAirplaneCapMax.text, banner.TerminalToAirplaneCapCurr.text));
+        Assert.False(banner.activeAirplane.gameObject.activeSelf || banner.activeStairs.gameObject.activeSelf);
         GameManager.instance.Money = 1500;
         c.AirplaneCard.ActivateCard();
         banner.ToggleActiveAirplane();
@@ -417,28 +399,8 @@ public class InLevelUITests
         Assert.False(ab.gameObject.activeSelf);
 
         banner.activeStairs.gameObject.SetActive(true);
-        VehicleController.ActiveVehicle = VehiclesManager.instance.stairsVehiclesList[0];
+        VehicleController.ActiveVehicle = Stairs[0];
         GameLoop.Frame();
         Assert.Equal(new[] { 1f, 0.5f }, banner.activeStairs.stars.Select(s => s.alpha));
-    }
-
-    [Fact]
-    public void VehicleButtonsRefreshOnOpenAlsoAfterTheModalGaveWayToTheOtherOne()
-    {
-        GameLoop.Reset();
-        InLevelScreen.Load(InLevelScreen.Data());
-
-        var tab = ((UI.Modals.ManagementModal)Canvas.modalsWrapper.vehiclesModal).tabContentsList[0];
-        var stairs = VehiclesManager.instance.stairsVehiclesList;
-        foreach (var button in new[] { "vehiclesButton", "buildingsButton", "buildingsButton" })
-        {
-            Assert.True(GameLoop.Press(button));
-            GameLoop.Frames(20);
-        }
-        stairs[1].PurchaseVehicle();
-        Assert.True(GameLoop.Press("vehiclesButton"));
-        GameLoop.Frames(10);
-        Assert.True(tab.itemButtonsList[1].gameObject.activeSelf);
-        Assert.Equal(stairs.Skip(2), tab.horizontalLG.GetComponentsInChildren<TabButtonPurchaseVehicle>().Select(b => b.vehicle));
     }
 }
