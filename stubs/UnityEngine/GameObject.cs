@@ -66,18 +66,10 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => transform.GetComponent<T>();
-        public Component GetComponent(Type type) => transform.GetComponent(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
         public T[] GetComponents<T>() => transform.GetComponents<T>();
-
-        public static GameObject Find(string name)
-        {
-            foreach (var go in all.ToArray())
-                if (go.activeInHierarchy && go.name == name) return go;
-            return null;
-        }
     }
 
     public class Component : Object
@@ -97,13 +89,6 @@ namespace UnityEngine
                 if (c is T t && c) return t;
             return default;
         }
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in go.components)
-                if (type.IsInstanceOfType(c) && c) return c;
-            return null;
-        }
-        public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
@@ -171,13 +156,7 @@ namespace UnityEngine
         {
             if (routine != null) GameLoop.StopCoroutines(this, routine);
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in GameLoop.coroutines.ToArray())
-                if (c.owner == this && c.stack.Count > 0 && c.stack.ToArray()[c.stack.Count - 1] == routine) GameLoop.StopCoroutines(this, c);
-        }
         public void StopAllCoroutines() => GameLoop.StopCoroutines(this, null);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object

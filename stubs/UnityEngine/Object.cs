@@ -34,7 +34,6 @@ namespace UnityEngine
         {
             if (obj) GameLoop.QueueDestroy(obj, Time.time + t);
         }
-        public static void DestroyImmediate(Object obj) => GameLoop.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -47,12 +46,6 @@ namespace UnityEngine
             foreach (var c in LiveComponents())
                 if (c is T t) return t;
             return default;
-        }
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (var c in LiveComponents())
-                if (type.IsInstanceOfType(c)) return c;
-            return null;
         }
         public static T[] FindObjectsOfType<T>()
         {

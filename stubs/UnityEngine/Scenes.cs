@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded => name != null;
     }
 
     public static class SceneManager
@@ -28,7 +27,6 @@ namespace UnityEngine.SceneManagement
             if (GameLoop.inFrame) GameLoop.loads.Add(new AsyncOperation { scene = name, framesLeft = 0 });
             else DoLoad(name);
         }
-        public static void LoadScene(int buildIndex) => LoadScene(GameLoop.sceneOrder[buildIndex]);
 
         public static AsyncOperation LoadSceneAsync(string name)
         {
@@ -36,7 +34,6 @@ namespace UnityEngine.SceneManagement
             GameLoop.loads.Add(op);
             return op;
         }
-        public static AsyncOperation LoadSceneAsync(int buildIndex) => LoadSceneAsync(GameLoop.sceneOrder[buildIndex]);
 
         // Destroys every object not kept by DontDestroyOnLoad, builds the scene, wakes it, then tells sceneLoaded.
         internal static void DoLoad(string name)
