@@ -91,7 +91,7 @@ public class InputManager : MonoBehaviour
                     case "Airplane":
                         airplane = hit.collider.GetComponent<Airplane>();
                         if (VehicleController.ActiveVehicle && AirportManager.instance.airplanesHighlightedForHandlingByVehicle && airplane.EnabledForHandlingFromVehicle) {
-                            VehicleController.ActiveVehicle.StartHandle(airplane);
+                            VehicleController.ActiveVehicle.StartHandle(airplane, true);
                         } else {
                             airplane.AirplaneCard.ActivateCard();
                         }

@@ -206,8 +206,18 @@ public class InLevelUITests
     public void VehiclePanelActionsAndUpgrade()
     {
         GameLoop.Reset();
-        Load(null, (Start.Handle, "OK-C"));
-        var (c, stairs) = (Plane("OK-C"), Stairs[0]);
+        var data = InLevelScreen.Data();
+        data.AddStart(Start.Handle, "OK-C");
+        data.AddStart(Start.Handle, "OK-D", gateID: 2);
+        InLevelScreen.Load(data, () =>
+        {
+            var gate2 = Level.Add<Gate>("Gate 2");
+            gate2.transform.position = new Vector3(20, 0, 40);
+            gate2.gameObject.AddComponent<BoxCollider>();
+            Level.Add<SpriteRenderer>("Highlight", gate2.transform);
+        });
+        GameLoop.Frame();
+        var (c, d, stairs) = (Plane("OK-C"), Plane("OK-D"), Stairs[0]);
         var panel = Canvas.sidePanelWrapper.vehicleSidePanel;
         var (info, content, buttons) = (F<vehicleInfoBlock>(panel, "_infoBlock"), F<vehicleContentBlock>(panel, "_contentBlock"), F<vehicleButtonBlock>(panel, "_buttonBlock"));
         var (one, two, upgrade) = (F<Button>(content, "ButtonOne"), F<Button>(content, "ButtonTwo"), F<Button>(buttons, "_upgradeButton"));
@@ -223,15 +233,18 @@ public class InLevelUITests
         content.ButtonTwoCallback();
         Assert.False(c.EnabledForHandlingFromVehicle || c.selectRing.gameObject.activeSelf);
         content.ButtonTwoCallback();
-        Assert.True(c.EnabledForHandlingFromVehicle && c.selectRing.gameObject.activeSelf);
+        Assert.All(new[] { c, d }, a => Assert.True(a.EnabledForHandlingFromVehicle && a.selectRing.gameObject.activeSelf));
         Tap(c);
         Assert.Equal((c, true, stairs), (stairs.airplane, c.airplaneController.isPersonsOutInProgress, VehicleController.ActiveVehicle));
+        Assert.All(new[] { c, d }, a => Assert.False(a.EnabledForHandlingFromVehicle || a.selectRing.gameObject.activeSelf));
         GameLoop.Frame();
         Assert.Equal(("Working", false), (Txt(info, "_state"), two.interactable));
         buttons.PurchaseVehicle();
         GameLoop.Frames(2);
         Assert.Equal((2, 850, "Stairs 2", "MAX", false), (stairs.level, Money, Pic(info, "_vehicleRender"), Txt(buttons, "_price"), upgrade.interactable));
         Assert.All(stars, s => Assert.Equal(Color.white, s.color));
+        Tap(d);
+        Assert.Equal((d, false), (Airplane.ActiveAirplane, (bool)VehicleController.ActiveVehicle));
 
         // the fuel truck back from serving an airplane, with 10 of its 40 units left (its trips are the vehicles' jobs)
         var fuel = (FuelVehicle)VehiclesManager.instance.fuelVehiclesList[0];
