@@ -52,6 +52,16 @@ public class InLevelUITests
         GameLoop.Frames(10);
     }
 
+    static Gate Gate2()
+    {
+        var gate2 = Level.Add<Gate>("Gate 2");
+        gate2.transform.position = new Vector3(20, 0, 40);
+        gate2.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        gate2.tag = "Gate";
+        Level.Add<SpriteRenderer>("Highlight", gate2.transform);
+        return gate2;
+    }
+
     static void Load(System.Action more, params (Start state, string callSign)[] starts)
     {
         var data = InLevelScreen.Data();
@@ -209,13 +219,7 @@ public class InLevelUITests
         var data = InLevelScreen.Data();
         data.AddStart(Start.Handle, "OK-C");
         data.AddStart(Start.Handle, "OK-D", gateID: 2);
-        InLevelScreen.Load(data, () =>
-        {
-            var gate2 = Level.Add<Gate>("Gate 2");
-            gate2.transform.position = new Vector3(20, 0, 40);
-            gate2.gameObject.AddComponent<BoxCollider>();
-            Level.Add<SpriteRenderer>("Highlight", gate2.transform);
-        });
+        InLevelScreen.Load(data, () => Gate2());
         GameLoop.Frame();
         var (c, d, stairs) = (Plane("OK-C"), Plane("OK-D"), Stairs[0]);
         var panel = Canvas.sidePanelWrapper.vehicleSidePanel;
@@ -330,14 +334,7 @@ public class InLevelUITests
     {
         GameLoop.Reset();
         Gate gate2 = null;
-        Load(() =>
-        {
-            gate2 = Level.Add<Gate>("Gate 2");
-            gate2.transform.position = new Vector3(20, 0, 40);
-            gate2.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-            gate2.tag = "Gate";
-            Level.Add<SpriteRenderer>("Highlight", gate2.transform);
-        }, (Start.Handle, "OK-C"), (Start.WaitForGate, "OK-B"));
+        Load(() => gate2 = Gate2(), (Start.Handle, "OK-C"), (Start.WaitForGate, "OK-B"));
         var (b, c, stairs) = (Plane("OK-B"), Plane("OK-C"), Stairs[0]);
         var (airplanePanel, vehiclePanel) = (Canvas.sidePanelWrapper.airplaneSidePanel, Canvas.sidePanelWrapper.vehicleSidePanel);
         Tap(c);
