@@ -23,7 +23,7 @@ public class LevelBlock : MonoBehaviour {
     public RectTransform textWrapper;
     public RectTransform airplanesWrapper;
 
-    public Color starActiveColor = new Color(255, 209, 17);
+    public Color starActiveColor = new Color32(255, 209, 17, 255);
 
     [HideInInspector] public int level;
     [HideInInspector] public LevelSetup setup;

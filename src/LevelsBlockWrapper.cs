@@ -88,6 +88,10 @@ public class LevelsBlockWrapper : MonoBehaviour
                         levelBlocks[i].SetMoneyText(data.levels[levelBlocks[i].setup.customLevelIndex].Score);
                     }
                 }
+                else if (levelBlocks[i].setup.customLevelIndex == -1)
+                {
+                    levelBlocks[i].SetAirplanesText(0);
+                }
                 else
                 {
                     levelBlocks[i].SetMoneyText(0);

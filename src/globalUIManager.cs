@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.UI;
@@ -70,7 +71,8 @@ public class globalUIManager : MonoBehaviour
 
         private void OnEnable()
         {
-            SceneManager.sceneLoaded += OnSceneLoaded;
+            if (instance == this)
+                SceneManager.sceneLoaded += OnSceneLoaded;
             // Always active screen
             Screen.sleepTimeout = SleepTimeout.NeverSleep;
         }
@@ -304,8 +306,13 @@ public class globalUIManager : MonoBehaviour
         {
             BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Open(Application.persistentDataPath + saveFileLocation, FileMode.Open);
-            saveData = (SaveData)bf.Deserialize(file);
-            file.Close();
+            try {
+                saveData = (SaveData)bf.Deserialize(file);
+            } catch (SerializationException) {
+                saveData = new SaveData();
+            } finally {
+                file.Close();
+            }
         }
         else {
             saveData = new SaveData();

@@ -37,7 +37,9 @@ public class MenuTests
     {
         GameLoop.Reset();
         Translator.Instance.ChangeLang(Translator.Lang.cs);
-        Start();
+        var folder = Directory.CreateTempSubdirectory("save").FullName;
+        File.WriteAllText(folder + "/saveData.gd", "not a save"); // an unreadable save starts anew
+        Start(folder);
         var manager = globalUIManager.instance;
         Assert.Equal(1, manager.saveData.reachedLevel);
         Assert.Equal(Translator.Lang.en, Translator.Instance.GetCurrentLanguage());
