@@ -48,7 +48,7 @@ public class AirplaneContainer
 
     public AirplaneContainer(AirplanesManager.AirplaneModel _model, int _waveIndex, int _airplaneWaveIndex, int _planeIndex, int _state)
     {
-        this.model = _model;
+        this.Model = this.model = _model;
         this.waveIndex = _waveIndex;
         this.airplaneWaveIndex = _airplaneWaveIndex;
         this.State = _state;

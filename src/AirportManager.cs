@@ -63,7 +63,7 @@ public class AirportManager : MonoBehaviour
         get { return airplanesTookOffCount; } 
         set 
         { 
-            airplanesTookOffCount++;
+            airplanesTookOffCount = value;
             UI.Canvas.GameUI.GameUICanvas.instance.statusBar.airplanesCurrentText.Text(airplanesTookOffCount.ToString(), true);
         }
     }

@@ -346,7 +346,7 @@ public class CharactersManager : MonoBehaviour
 
             for (int i = 0; i < pilotsList.Count; i++)
             {
-                if (pilotsList[i].gameObject.activeSelf == true)
+                if (pilotsList[i].gameObject.activeSelf == true && pilotsList[i].finalDestination != null)
                 {
                     if (pilotsList[i].prevLocation == Vector3.zero)
                     {
@@ -370,7 +370,7 @@ public class CharactersManager : MonoBehaviour
 
             for (int i = 0; i < stewardsList.Count; i++)
             {
-                if (stewardsList[i].gameObject.activeSelf == true)
+                if (stewardsList[i].gameObject.activeSelf == true && stewardsList[i].finalDestination != null)
                 {
                     if (stewardsList[i].prevLocation == Vector3.zero)
                     {

@@ -10,10 +10,10 @@ public class DataManager : MonoBehaviour
     private LevelData levelDataOriginal;
     private LevelData levelData;
 
-    public LevelData LevelDataOriginal { get { return levelData; } }
+    public LevelData LevelDataOriginal { get { return levelDataOriginal; } }
     public LevelData LevelData {
-        get { return levelDataOriginal; }
-        set { levelDataOriginal = value; }
+        get { return levelData; }
+        set { levelData = value; }
     }
 
     void Awake()

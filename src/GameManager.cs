@@ -116,7 +116,7 @@ public class GameManager : MonoBehaviour
 
     public int GetStarsCount()
     {
-        float starsLevel = maxStarsScore / 3;
+        float starsLevel = maxStarsScore / 3f;
         if (Score < Mathf.CeilToInt(starsLevel)) return 0;
         if (Score >= maxStarsScore) return 3;
         if (Score >= Mathf.CeilToInt(starsLevel * 2)) return 2;

@@ -92,7 +92,7 @@ public static class Level
 
     static void Build(LevelData data, int level)
     {
-        Add<DataManager>("DataManager").LevelData = data;
+        InLevelScreen.Set(Add<DataManager>("DataManager"), "levelDataOriginal", data);
         Add<localUIManager>("Local UI");
         var gm = Add<GameManager>("GameManager");
         gm.currentLevel = level;

@@ -27,7 +27,8 @@ public class LevelTests
         data.VariablesData.airlg_Time = 300;
         Level.Load(data);
 
-        Assert.Same(data, DataManager.instance.LevelData);
+        Assert.Same(data, DataManager.instance.LevelDataOriginal);
+        Assert.NotSame(data, DataManager.instance.LevelData);
         Assert.Equal(1000, GameManager.instance.Money);
         Assert.Equal("1000", Level.Bar.moneyText.GetComponent<UnityEngine.UI.Text>().text);
         Assert.Same(data.VariablesData.playlist, AudioManager.instance.Playlist);
@@ -174,6 +175,13 @@ public class LevelTests
         }
         Assert.Equal(1f, Level.Bar.starsProgress.fillAmount);
         Assert.All(Level.Bar.stars, s => Assert.True(s.gameObject.activeSelf));
+
+        InLevelScreen.Set(gm, "maxStarsScore", 10); // thirds of 3.33
+        foreach (var (score, stars) in new[] { (3, 0), (4, 1), (6, 1), (7, 2) })
+        {
+            gm.Score = score;
+            Assert.Equal(stars, gm.GetStarsCount());
+        }
     }
 
     [Fact]

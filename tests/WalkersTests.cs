@@ -37,7 +37,7 @@ public class WalkersTests
         {
             var level = ScriptableObject.CreateInstance<LevelData>();
             level.CharactersData = characters;
-            Add<DataManager>("Data").LevelData = level;
+            InLevelScreen.Set(Add<DataManager>("Data"), "levelDataOriginal", level);
             manager = Add<CharactersManager>("Characters");
             Add<VehiclesManager>("Vehicles").enabled = false;
             Add<AirportManager>("Airport").enabled = false;
@@ -122,12 +122,23 @@ public class WalkersTests
         walker.transform.position = new Vector3(1f, 0f, 1f);
         walker.pathFollower.SetNewSpeed(0f);
         walker.SetDestination(square, true, false, _CharacterController.Direction.Wave);
+        var idle = manager.GetFreeSteward(); // standing, with no destination
+        idle.transform.position = new Vector3(2f, 0f, 2f);
+        idle.gameObject.SetActive(true);
 
         GameLoop.Seconds(31f);
         Assert.Equal(new Vector3(1f, 0f, 1f), walker.transform.position);
         GameLoop.Seconds(30f);
         Assert.Equal(square.position, walker.transform.position);
         Assert.Same(data.wavingFemaleAnimator, walker.animator.runtimeAnimatorController);
+
+        // the checker goes on: stuck again, the walker is put at its new destination
+        var gate = new GameObject("Gate").transform;
+        gate.position = new Vector3(-4f, 0f, 2f);
+        walker.gameObject.SetActive(true);
+        walker.SetDestination(gate, true, false, _CharacterController.Direction.Wave);
+        GameLoop.Seconds(60f);
+        Assert.Equal(gate.position, walker.transform.position);
     }
 
     [Fact]
