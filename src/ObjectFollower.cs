@@ -4,22 +4,28 @@ public class ObjectFollower : MonoBehaviour
 {
 
     public GameObject objectToFollow;
+    Renderer marker;
+
+    void Awake()
+    {
+        marker = GetComponentInChildren<Renderer>();
+    }
 
     void LateUpdate()
     {
         if (objectToFollow.activeSelf)
         {
-            if (!gameObject.activeSelf)
+            if (!marker.enabled)
             {
-                gameObject.SetActive(true);
+                marker.enabled = true;
             }
             transform.position = new Vector3(objectToFollow.transform.position.x, 0.01f, objectToFollow.transform.position.z);
         }
         else
         {
-            if (gameObject.activeSelf)
+            if (marker.enabled)
             {
-                gameObject.SetActive(false);
+                marker.enabled = false;
             }
         }
     }

@@ -61,10 +61,10 @@ public class Obstacle : MonoBehaviour {
         // Uses the point stored by the latest intersects call on this obstacle, so that call must
         // come first.
         lastIntersection = new Vector3(lastIntersection.x, 0, lastIntersection.z);
-        transform.position = new Vector3(transform.position.x, 0, transform.position.z);
+        Vector3 centre = new Vector3(transform.position.x, 0, transform.position.z);
         // Example: centre (0,0,0), radius 2 and stored point (1,0,0) give (2,0,0).
-        Vector3 normalized = (lastIntersection - transform.position).normalized;
-        Vector3 res = transform.position  + normalized * radius;
+        Vector3 normalized = (lastIntersection - centre).normalized;
+        Vector3 res = centre  + normalized * radius;
 
 		return res;
 	}

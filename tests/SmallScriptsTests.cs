@@ -159,6 +159,7 @@ public class SmallScriptsTests
             hint.parent = target;
             hint.hintIs3D = true;
             marker = Add<ObjectFollower>("Marker");
+            marker.gameObject.AddComponent<MeshRenderer>();
             marker.objectToFollow = target.gameObject;
             ring = Add<SelectRing>("Ring");
             ring.transform.rotation = Quaternion.Euler(0f, 30f, 0f);
@@ -174,7 +175,12 @@ public class SmallScriptsTests
         Assert.Equal(new Vector3(-3f, 0.01f, 5f), marker.transform.position);
         target.gameObject.SetActive(false);
         GameLoop.Frame();
-        Assert.False(marker.gameObject.activeSelf);
+        Assert.False(marker.GetComponent<MeshRenderer>().enabled);
+        target.position = new Vector3(1f, 0f, 2f);
+        target.gameObject.SetActive(true);
+        GameLoop.Frame();
+        Assert.True(marker.GetComponent<MeshRenderer>().enabled);
+        Assert.Equal(new Vector3(1f, 0.01f, 2f), marker.transform.position);
 
         var ringYaw = ring.transform.eulerAngles.y;
         var spin = spinner.transform.eulerAngles.z;
