@@ -74,7 +74,7 @@ public class InputManager : MonoBehaviour
         }
 
         if(Input.GetMouseButtonDown (0)) {
-            if(EventSystem.current.IsPointerOverGameObject(0)) {
+            if(EventSystem.current.IsPointerOverGameObject() || EventSystem.current.IsPointerOverGameObject(0)) {
                 return;
             }
 

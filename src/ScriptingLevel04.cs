@@ -201,7 +201,7 @@ public class ScriptingLevel04 : LevelScripting
         CameraTargetFollower.instance.canInterruptCamera = false;
         CameraTargetFollower.instance.SetCameraTransform(flagsCameraPos, flagsCameraRot, flagsCameraSize);
 
-        while (Camera.main.transform.position.x != flagsCameraPos.x && Camera.main.transform.position.z != flagsCameraPos.y)
+        while (Camera.main.transform.position.x != flagsCameraPos.x || Camera.main.transform.position.z != flagsCameraPos.y)
             yield return new WaitForSeconds(1f);
 
         for (int i = 0; i < flags.Length; i++)
@@ -231,7 +231,7 @@ public class ScriptingLevel04 : LevelScripting
         CameraTargetFollower.instance.canInterruptCamera = false;
         CameraTargetFollower.instance.SetCameraTransform(flagsCameraPos, flagsCameraRot, flagsCameraSize);
 
-        while (Camera.main.transform.position.x != flagsCameraPos.x && Camera.main.transform.position.z != flagsCameraPos.y)
+        while (Camera.main.transform.position.x != flagsCameraPos.x || Camera.main.transform.position.z != flagsCameraPos.y)
             yield return new WaitForSeconds(1f);
 
         ChristmasTree.SetActive(true);

@@ -373,11 +373,11 @@ public abstract class VehicleController : ActivableObject
     {
         if (airplane == null)
         {
-            return false;
+            return true;
         }
         else
         {
-            return true;
+            return false;
         }
     }
 
@@ -430,7 +430,7 @@ public abstract class VehicleController : ActivableObject
     {
         if (checkSound)
         {
-            if ((clipTimeDelta += Time.deltaTime * Time.timeScale) >= clipTime)
+            if ((clipTimeDelta += Time.deltaTime) >= clipTime)
             {
                 clipTimeDelta = 0f;
                 checkSound = false;
