@@ -139,6 +139,10 @@ public class InLevelUITests
         GameLoop.Frame();
         Assert.False(dCard);
         Assert.Equal(2, row.airplaneCardsList.Count);
+        var eCard = Plane("OK-E").AirplaneCard;
+        eCard.DestroySelf();
+        GameLoop.Frame();
+        Assert.Equal((false, 1), ((bool)eCard, row.airplaneCardsList.Count));
     }
 
     [Fact]

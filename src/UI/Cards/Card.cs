@@ -9,7 +9,7 @@ namespace UI.Cards {
 		public CardsRow row;
 
 		public void DestroySelf() {
-			row.DeleteCardFromList (this);
+			row.DestroyCard (this);
 		}
 	}
 }
