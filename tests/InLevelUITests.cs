@@ -318,6 +318,8 @@ public class InLevelUITests
         }
         Assert.Equal((2, 2, 2, 950), (airport.terminal.level, airport.tower.level, airport.hangar.level, Money));
         Assert.Equal(("40", "8.0x", "2"), (buildings.contentDetailTerminal.maxText.text, buildings.contentDetailTower.upgradeStatsText.text, buildings.contentDetailHangar.maxText.text));
+        Press("closeButton");
+        Assert.All(details, x => Assert.False(x.gameObject.activeSelf));
     }
 
     [Fact]

@@ -140,8 +140,8 @@ namespace UI.Tabs.TabContents
         }
 
         /// <summary>
-        /// Unlike the base version, this toggles only the terminal's detail panel, so the terminal
-        /// panel is the one displayed when the tab opens.
+        /// Unlike the base version, this hides all three detail panels and then toggles only the
+        /// terminal's, so the terminal panel is the one displayed when the tab opens.
         /// </summary>
         public override void ShowContent(bool show)
         {
@@ -151,6 +151,7 @@ namespace UI.Tabs.TabContents
             }
             tab.SetActive(show);
             gameObject.SetActive(show);
+            HideAllContentDetails();
             contentDetailTerminal.gameObject.SetActive(show);
         }
 
