@@ -127,6 +127,11 @@ public class InLevelUITests
         Assert.Equal((false, false, false, true), ((bool)Airplane.ActiveAirplane, c.selectRing.gameObject.activeSelf, Shown(panel), On(card, "_greyBackground")));
         Toggle(() => card.ActivateCard());
         Assert.True(Shown(panel));
+        d.AirplaneCard.ActivateCard();
+        GameLoop.Frame(1f / 60);
+        card.ActivateCard();
+        GameLoop.Frames(10);
+        Assert.True(Shown(panel));
 
         card.ActivateCard();
         c.CurrentTime = 30;

@@ -126,7 +126,7 @@ namespace UI.SidePanel {
 
         protected IEnumerator Show() {
             if(state == toggleState.show) {
-                yield return StartCoroutine(Hide());
+                yield return hide = StartCoroutine(Hide());
             }
 
             state = toggleState.show;
