@@ -202,6 +202,12 @@ public class InLevelUITests
         Toggle(buttons[0].Click);
         Assert.Equal((true, true), (Shown(strip), Shown(picker)));
         Assert.Equal(new[] { Look.active, Look.normal, Look.inactive }, Looks());
+        GameLoop.Frame(1f / 120);
+        buttons[1].Click();
+        GameLoop.Frame(1f / 120);
+        buttons[0].Click();
+        GameLoop.Frames(10);
+        Assert.True(Shown(picker));
 
         var options = F<List<sp_optionPickerButton>>(picker, "btnsList").Cast<AirplaneOptionPickerButton>().ToList();
         string State(AirplaneOptionPickerButton o) => new[] { "_normalButton", "_buyButton", "_workingState" }.First(f => On(o, f));

@@ -89,7 +89,7 @@ namespace UI.SidePanel
         {
             if (state == toggleState.show)
             {
-                yield return StartCoroutine(Hide(16));
+                yield return hide = StartCoroutine(Hide(16));
             }
             changePositionTo();
 
