@@ -94,7 +94,7 @@ namespace UI.Modals
         {
             yield return activeModal.IE_ShowModal(false);
             activeModal = this;
-            yield return activeModal.IE_ShowModal(true);
+            ShowModal(true);
             closeAndOpenModalCoroutine = null;
         }
 
