@@ -127,6 +127,11 @@ public class InLevelUITests
         Assert.Equal((false, false, false, true), ((bool)Airplane.ActiveAirplane, c.selectRing.gameObject.activeSelf, Shown(panel), On(card, "_greyBackground")));
         Toggle(() => card.ActivateCard());
         Assert.True(Shown(panel));
+        d.AirplaneCard.ActivateCard();
+        GameLoop.Frame(1f / 60);
+        card.ActivateCard();
+        GameLoop.Frames(10);
+        Assert.True(Shown(panel));
 
         card.ActivateCard();
         c.CurrentTime = 30;
@@ -139,6 +144,10 @@ public class InLevelUITests
         GameLoop.Frame();
         Assert.False(dCard);
         Assert.Equal(2, row.airplaneCardsList.Count);
+        var eCard = Plane("OK-E").AirplaneCard;
+        eCard.DestroySelf();
+        GameLoop.Frame();
+        Assert.Equal((false, 1), ((bool)eCard, row.airplaneCardsList.Count));
     }
 
     [Fact]
@@ -193,6 +202,12 @@ public class InLevelUITests
         Toggle(buttons[0].Click);
         Assert.Equal((true, true), (Shown(strip), Shown(picker)));
         Assert.Equal(new[] { Look.active, Look.normal, Look.inactive }, Looks());
+        GameLoop.Frame(1f / 120);
+        buttons[1].Click();
+        GameLoop.Frame(1f / 120);
+        buttons[0].Click();
+        GameLoop.Frames(10);
+        Assert.True(Shown(picker));
 
         var options = F<List<sp_optionPickerButton>>(picker, "btnsList").Cast<AirplaneOptionPickerButton>().ToList();
         string State(AirplaneOptionPickerButton o) => new[] { "_normalButton", "_buyButton", "_workingState" }.First(f => On(o, f));
@@ -314,6 +329,8 @@ public class InLevelUITests
         }
         Assert.Equal((2, 2, 2, 950), (airport.terminal.level, airport.tower.level, airport.hangar.level, Money));
         Assert.Equal(("40", "8.0x", "2"), (buildings.contentDetailTerminal.maxText.text, buildings.contentDetailTower.upgradeStatsText.text, buildings.contentDetailHangar.maxText.text));
+        Press("closeButton");
+        Assert.All(details, x => Assert.False(x.gameObject.activeSelf));
     }
 
     [Fact]
