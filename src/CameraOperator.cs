@@ -104,10 +104,11 @@ public class CameraOperator : MonoBehaviour
         float step = (currTiltAngle - changedTiltAngle) * Time.unscaledDeltaTime / 0.2f;
 
         Debug.Log(step);
-        while (Vector3.Angle(Vector3.Cross(Vector3.up, transform.right), -transform.forward) < step)
+        while (Mathf.Abs(Vector3.Angle(Vector3.Cross(Vector3.up, transform.right), -transform.forward) - changedTiltAngle) > Mathf.Abs(step))
         {
             transform.RotateAround(EagleCamera.RotCenter, -transform.right, step);
             yield return 0;
         }
+        transform.RotateAround(EagleCamera.RotCenter, -transform.right, Vector3.Angle(Vector3.Cross(Vector3.up, transform.right), -transform.forward) - changedTiltAngle);
     }
 }

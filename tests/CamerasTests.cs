@@ -92,6 +92,19 @@ public class CamerasTests
     }
 
     [Fact]
+    public void TiltTransitionTurnsTheCameraToTheGameCamerasMaximumTilt()
+    {
+        GameLoop.Reset();
+        CameraOperator op = null;
+        GameLoop.Build(() => op = MainCamera(default, new Vector3(40f, 0f, 0f), typeof(EagleCamera), typeof(MobileTouchCamera), typeof(TouchInputController), typeof(CameraOperator)).GetComponent<CameraOperator>());
+        op.GameCamera.TiltAngleMax = 60f;
+        GameLoop.Frame();
+        op.StartCoroutine(op.MobileCameraTiltTransition());
+        GameLoop.Seconds(1f);
+        Assert.Equal(60f, Vector3.Angle(Vector3.Cross(Vector3.up, op.transform.right), -op.transform.forward), 2);
+    }
+
+    [Fact]
     public void GameCameraFollowsAnAirplaneUntilADragFocusesOnTheRunwayAndKeepsTheListenerAtTheScreenCentre()
     {
         GameLoop.Reset();
