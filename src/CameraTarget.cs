@@ -12,6 +12,15 @@ public class CameraTarget : MonoBehaviour
     {
     }
 
+    void Update()
+    {
+        if (posunuti2)
+        {
+            UserClickedButton();
+            posunuti2 = Cam.transform.position != target.position;
+        }
+    }
+
     public void UserClickedButton()
     {
         posunuti2 = true;

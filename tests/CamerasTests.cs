@@ -105,6 +105,27 @@ public class CamerasTests
     }
 
     [Fact]
+    public void CameraTargetButtonMovesTheCameraGraduallyToTheTarget()
+    {
+        GameLoop.Reset();
+        CameraTarget mover = null;
+        GameLoop.Build(() =>
+        {
+            mover = new GameObject("Mover").AddComponent<CameraTarget>();
+            mover.Cam = MainCamera(default, default);
+            mover.target = new GameObject("Target").transform;
+            mover.target.position = new Vector3(10f, 0f, 0f);
+            mover.speed = 10f;
+        });
+        GameLoop.Frame();
+        mover.UserClickedButton();
+        GameLoop.Frame();
+        Near(new Vector3(20f / 30f, 0f, 0f), mover.Cam.transform.position);
+        GameLoop.Seconds(1f);
+        Near(mover.target.position, mover.Cam.transform.position);
+    }
+
+    [Fact]
     public void GameCameraFollowsAnAirplaneUntilADragFocusesOnTheRunwayAndKeepsTheListenerAtTheScreenCentre()
     {
         GameLoop.Reset();
