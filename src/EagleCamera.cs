@@ -114,7 +114,7 @@ public class EagleCamera : MonoBehaviour
             {
                 Rotate(RotCenter, Vector3.up, RotDir, 1.0f);
             }
-            else if (Input.touchCount == 1)
+            else if (EnableUserRotation && Input.touchCount == 1)
             {
                 UserRotationMobile();
             }

@@ -92,6 +92,22 @@ public class CamerasTests
     }
 
     [Fact]
+    public void EagleCameraOnATouchDeviceTurnsWithADragOnlyWhenUserRotationIsOn()
+    {
+        GameLoop.Reset();
+        EagleCamera eagle = null;
+        GameLoop.Build(() => eagle = MainCamera(default, default, typeof(EagleCamera)).GetComponent<EagleCamera>());
+        Input.touchSupported = true;
+        Input.touches = new[] { new Touch { position = new Vector2(1060f, 900f), deltaPosition = new Vector2(100f, 0f), phase = TouchPhase.Moved } };
+        var before = eagle.transform.position = new Vector3(0f, 0f, -50f);
+        GameLoop.Frame();
+        Near(before, eagle.transform.position);
+        eagle.EnableUserRotation = true;
+        GameLoop.Frame();
+        Assert.Equal(100f * 2f * 8f * GameLoop.step, Vector3.Angle(before, eagle.transform.position), 1);
+    }
+
+    [Fact]
     public void TiltTransitionTurnsTheCameraToTheGameCamerasMaximumTilt()
     {
         GameLoop.Reset();
