@@ -118,6 +118,11 @@ public class EagleCamera : MonoBehaviour
             {
                 UserRotationMobile();
             }
+
+            if (!rotating && EnableZoom)
+            {
+                TouchZoom();
+            }
         }
         else
         {

@@ -108,6 +108,23 @@ public class CamerasTests
     }
 
     [Fact]
+    public void EagleCameraOnATouchDevicePinchZooms()
+    {
+        GameLoop.Reset();
+        EagleCamera eagle = null;
+        GameLoop.Build(() =>
+        {
+            eagle = MainCamera(default, default, typeof(EagleCamera)).GetComponent<EagleCamera>();
+            eagle.EnableZoom = true;
+            eagle.GetComponent<Camera>().orthographicSize = 20f;
+        });
+        Input.touchSupported = true;
+        Input.touches = new[] { new Touch { position = new Vector2(900f, 500f) }, new Touch { position = new Vector2(1001f, 500f), deltaPosition = new Vector2(1f, 0f), phase = TouchPhase.Moved } };
+        GameLoop.Frame();
+        Assert.Equal(12f, eagle.GetComponent<Camera>().orthographicSize);
+    }
+
+    [Fact]
     public void TiltTransitionTurnsTheCameraToTheGameCamerasMaximumTilt()
     {
         GameLoop.Reset();
