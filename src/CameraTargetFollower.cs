@@ -161,7 +161,7 @@ public class CameraTargetFollower : MonoBehaviour
             {
                 break;
             }
-            t += Time.deltaTime * (Time.timeScale / transitionDuration);
+            t += Time.unscaledDeltaTime / transitionDuration;
 
             Vector3 currentPos = Airplane.transform.position - (Camera.main.transform.forward * 50);
             //Camera position transition
@@ -193,7 +193,7 @@ public class CameraTargetFollower : MonoBehaviour
                 break;
             }
 
-            t += Time.deltaTime * (Time.timeScale / transitionDuration);
+            t += Time.unscaledDeltaTime / transitionDuration;
 
             //Camera position transition
             Camera.main.transform.position = Vector3.Lerp(actualPos, endingPos, t);
