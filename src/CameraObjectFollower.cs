@@ -104,7 +104,7 @@ public class CameraObjectFollower : MonoBehaviour
 
         while (t < 1f)
         {
-            t += Time.deltaTime * (Time.timeScale / transitionDuration);
+            t += Time.unscaledDeltaTime / transitionDuration;
 
             //Camera position transition
             Camera.main.transform.position = Vector3.Lerp(actualPos, endingPos, t);
