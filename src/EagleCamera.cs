@@ -319,7 +319,7 @@ public class EagleCamera : MonoBehaviour
         var currTiltAngle = Vector3.Angle(camForwardOnPlane, -transform.forward);
 
         //TILT CALCULATION
-        RotateAround(target.position, rotAxis, currTiltAngle, tiltAngle);
+        RotateAround(RotCenter, rotAxis, currTiltAngle, tiltAngle);
     }
 
     private     IEnumerator SizeTransition(float startZoom)
