@@ -327,7 +327,7 @@ public class EagleCamera : MonoBehaviour
         Debug.Log(startZoom);
         if (startZoom >= MaxZoom)
         {
-            Cam.orthographicSize = MaxZoom;
+            SetZoom(MaxZoom);
             AutoTitlt();
             yield break;
         }
@@ -337,7 +337,7 @@ public class EagleCamera : MonoBehaviour
         while (Cam.orthographicSize + step < MaxZoom)
         {
             Debug.Log((Cam.orthographicSize + step));
-            Cam.orthographicSize = Cam.orthographicSize + step;
+            SetZoom(Cam.orthographicSize + step);
             AutoTitlt();
             yield return 0;
         }
