@@ -114,9 +114,14 @@ public class EagleCamera : MonoBehaviour
             {
                 Rotate(RotCenter, Vector3.up, RotDir, 1.0f);
             }
-            else if (Input.touchCount == 1)
+            else if (EnableUserRotation && Input.touchCount == 1)
             {
                 UserRotationMobile();
+            }
+
+            if (!rotating && EnableZoom)
+            {
+                TouchZoom();
             }
         }
         else
@@ -314,7 +319,7 @@ public class EagleCamera : MonoBehaviour
         var currTiltAngle = Vector3.Angle(camForwardOnPlane, -transform.forward);
 
         //TILT CALCULATION
-        RotateAround(target.position, rotAxis, currTiltAngle, tiltAngle);
+        RotateAround(RotCenter, rotAxis, currTiltAngle, tiltAngle);
     }
 
     private     IEnumerator SizeTransition(float startZoom)
@@ -322,7 +327,7 @@ public class EagleCamera : MonoBehaviour
         Debug.Log(startZoom);
         if (startZoom >= MaxZoom)
         {
-            Cam.orthographicSize = MaxZoom;
+            SetZoom(MaxZoom);
             AutoTitlt();
             yield break;
         }
@@ -332,7 +337,7 @@ public class EagleCamera : MonoBehaviour
         while (Cam.orthographicSize + step < MaxZoom)
         {
             Debug.Log((Cam.orthographicSize + step));
-            Cam.orthographicSize = Cam.orthographicSize + step;
+            SetZoom(Cam.orthographicSize + step);
             AutoTitlt();
             yield return 0;
         }

@@ -92,6 +92,73 @@ public class CamerasTests
     }
 
     [Fact]
+    public void EagleCameraOnATouchDeviceTurnsWithADragOnlyWhenUserRotationIsOn()
+    {
+        GameLoop.Reset();
+        EagleCamera eagle = null;
+        GameLoop.Build(() => eagle = MainCamera(default, default, typeof(EagleCamera)).GetComponent<EagleCamera>());
+        Input.touchSupported = true;
+        Input.touches = new[] { new Touch { position = new Vector2(1060f, 900f), deltaPosition = new Vector2(100f, 0f), phase = TouchPhase.Moved } };
+        var before = eagle.transform.position = new Vector3(0f, 0f, -50f);
+        GameLoop.Frame();
+        Near(before, eagle.transform.position);
+        eagle.EnableUserRotation = true;
+        GameLoop.Frame();
+        Assert.Equal(100f * 2f * 8f * GameLoop.step, Vector3.Angle(before, eagle.transform.position), 1);
+    }
+
+    [Fact]
+    public void EagleCameraOnATouchDevicePinchZooms()
+    {
+        GameLoop.Reset();
+        EagleCamera eagle = null;
+        GameLoop.Build(() =>
+        {
+            eagle = MainCamera(default, default, typeof(EagleCamera)).GetComponent<EagleCamera>();
+            eagle.EnableZoom = true;
+            eagle.GetComponent<Camera>().orthographicSize = 20f;
+        });
+        Input.touchSupported = true;
+        Input.touches = new[] { new Touch { position = new Vector2(900f, 500f) }, new Touch { position = new Vector2(1001f, 500f), deltaPosition = new Vector2(1f, 0f), phase = TouchPhase.Moved } };
+        GameLoop.Frame();
+        Assert.Equal(12f, eagle.GetComponent<Camera>().orthographicSize);
+    }
+
+    [Fact]
+    public void TiltTransitionTurnsTheCameraToTheGameCamerasMaximumTilt()
+    {
+        GameLoop.Reset();
+        CameraOperator op = null;
+        GameLoop.Build(() => op = MainCamera(default, new Vector3(40f, 0f, 0f), typeof(EagleCamera), typeof(MobileTouchCamera), typeof(TouchInputController), typeof(CameraOperator)).GetComponent<CameraOperator>());
+        op.GameCamera.TiltAngleMax = 60f;
+        GameLoop.Frame();
+        op.StartCoroutine(op.MobileCameraTiltTransition());
+        GameLoop.Seconds(1f);
+        Assert.Equal(60f, Vector3.Angle(Vector3.Cross(Vector3.up, op.transform.right), -op.transform.forward), 2);
+    }
+
+    [Fact]
+    public void CameraTargetButtonMovesTheCameraGraduallyToTheTarget()
+    {
+        GameLoop.Reset();
+        CameraTarget mover = null;
+        GameLoop.Build(() =>
+        {
+            mover = new GameObject("Mover").AddComponent<CameraTarget>();
+            mover.Cam = MainCamera(default, default);
+            mover.target = new GameObject("Target").transform;
+            mover.target.position = new Vector3(10f, 0f, 0f);
+            mover.speed = 10f;
+        });
+        GameLoop.Frame();
+        mover.UserClickedButton();
+        GameLoop.Frame();
+        Near(new Vector3(20f / 30f, 0f, 0f), mover.Cam.transform.position);
+        GameLoop.Seconds(1f);
+        Near(mover.target.position, mover.Cam.transform.position);
+    }
+
+    [Fact]
     public void GameCameraFollowsAnAirplaneUntilADragFocusesOnTheRunwayAndKeepsTheListenerAtTheScreenCentre()
     {
         GameLoop.Reset();
