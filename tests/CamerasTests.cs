@@ -92,7 +92,7 @@ public class CamerasTests
     }
 
     [Fact]
-    public void EagleCameraOnATouchDeviceTurnsWithADragOnlyWhenUserRotationIsOn()
+    public void EagleCameraOnATouchDeviceTurnsWithADragOnlyWhenUserRotationIsOnAndPinchZooms()
     {
         GameLoop.Reset();
         EagleCamera eagle = null;
@@ -105,20 +105,9 @@ public class CamerasTests
         eagle.EnableUserRotation = true;
         GameLoop.Frame();
         Assert.Equal(100f * 2f * 8f * GameLoop.step, Vector3.Angle(before, eagle.transform.position), 1);
-    }
 
-    [Fact]
-    public void EagleCameraOnATouchDevicePinchZooms()
-    {
-        GameLoop.Reset();
-        EagleCamera eagle = null;
-        GameLoop.Build(() =>
-        {
-            eagle = MainCamera(default, default, typeof(EagleCamera)).GetComponent<EagleCamera>();
-            eagle.EnableZoom = true;
-            eagle.GetComponent<Camera>().orthographicSize = 20f;
-        });
-        Input.touchSupported = true;
+        eagle.EnableZoom = true;
+        eagle.GetComponent<Camera>().orthographicSize = 20f;
         Input.touches = new[] { new Touch { position = new Vector2(900f, 500f) }, new Touch { position = new Vector2(1001f, 500f), deltaPosition = new Vector2(1f, 0f), phase = TouchPhase.Moved } };
         GameLoop.Frame();
         Assert.Equal(12f, eagle.GetComponent<Camera>().orthographicSize);
