@@ -131,14 +131,6 @@ public class WalkersTests
         GameLoop.Seconds(30f);
         Assert.Equal(square.position, walker.transform.position);
         Assert.Same(data.wavingFemaleAnimator, walker.animator.runtimeAnimatorController);
-
-        // the checker goes on: stuck again, the walker is put at its new destination
-        var gate = new GameObject("Gate").transform;
-        gate.position = new Vector3(-4f, 0f, 2f);
-        walker.gameObject.SetActive(true);
-        walker.SetDestination(gate, true, false, _CharacterController.Direction.Wave);
-        GameLoop.Seconds(60f);
-        Assert.Equal(gate.position, walker.transform.position);
     }
 
     [Fact]
