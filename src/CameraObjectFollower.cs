@@ -119,9 +119,9 @@ public class CameraObjectFollower : MonoBehaviour
         }
     }
 
-    public void SetGameObject(GameObject oo, Transform startPos)
+    public void SetGameObject(GameObject airplane, Transform startPos)
     {
-        FObject = oo;
+        FObject = airplane;
         FObjectStartPos = startPos;
         Debug.Log(FObject.GetComponent<Airplane>().airplaneState);
         if (FObject.GetComponent<Airplane>().airplaneState == AirplanesManager.AirplaneState.Taxi || FObject.GetComponent<Airplane>().airplaneState == AirplanesManager.AirplaneState.Landing)

@@ -28,7 +28,6 @@ public class CameraTargetCam : MonoBehaviour {
             {
                 if (target.position.z <= 100)
                 {
-                    float moveDelta = speed  * Time.deltaTime;
                     transform.LookAt(target);
                 }
             }

@@ -148,7 +148,7 @@ public class CameraTargetFollower : MonoBehaviour
 
     #region Coroutines
 
-    IEnumerator MoveCamera(float size, GameObject Airplane)
+    IEnumerator MoveCamera(float size, GameObject target)
     {
         float t = 0f;
         Vector3 actualPos = Camera.main.transform.position;
@@ -163,7 +163,7 @@ public class CameraTargetFollower : MonoBehaviour
             }
             t += Time.unscaledDeltaTime / transitionDuration;
 
-            Vector3 currentPos = Airplane.transform.position - (Camera.main.transform.forward * 50);
+            Vector3 currentPos = target.transform.position - (Camera.main.transform.forward * 50);
             //Camera position transition
             Camera.main.transform.position = Vector3.Lerp(actualPos, currentPos, t);
 

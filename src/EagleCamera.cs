@@ -174,10 +174,10 @@ public class EagleCamera : MonoBehaviour
     void        UserRotationMouse()
     {
         Vector3     mouseDelta = rotLastMousePos - Input.mousePosition;
-        Vector3     noScreenMiddle = rotLastMousePos - new Vector3(Screen.width / 2, Screen.height / 2, 0);
+        Vector3     toLastMouse = rotLastMousePos - new Vector3(Screen.width / 2, Screen.height / 2, 0);
         Vector3     toMouse = Input.mousePosition - new Vector3(Screen.width / 2, Screen.height / 2, 0);
         Vector3     _perpendic = new Vector3(toMouse.y, -toMouse.x, 0);
-        float       _dot = Vector3.Dot(_perpendic, noScreenMiddle);
+        float       _dot = Vector3.Dot(_perpendic, toLastMouse);
        
         if (_dot > 0)
             RotDir = 1;
@@ -215,15 +215,13 @@ public class EagleCamera : MonoBehaviour
 
     void        Rotate(Vector3 target, Vector3 axis, float dir, float magnifier)
     {
-        var       rotPoint = target;
-        var       rotAxis = axis;
         var       deltaAngle = dir * magnifier * 8f * Time.unscaledDeltaTime;
-        RotateAround(rotPoint, rotAxis, deltaAngle: deltaAngle);
+        RotateAround(target, axis, deltaAngle: deltaAngle);
     }
 
     void        MouseZoom(float newZoom = 0, bool ManualChange = false)
     {
-        bool    maxZoom = true;
+        bool    inRange = true;
 
         if (newZoom == 0)
             newZoom = Cam.orthographicSize + (Input.mouseScrollDelta.y * 10) * 8f  * Time.unscaledDeltaTime; 
@@ -232,7 +230,7 @@ public class EagleCamera : MonoBehaviour
         {
             if(Input.mouseScrollDelta.y < 0)
             {
-                maxZoom = false;
+                inRange = false;
                 SetZoom(MinZoom);
             }
         }
@@ -240,11 +238,11 @@ public class EagleCamera : MonoBehaviour
         {
             if(Input.mouseScrollDelta.y > 0)
             {
-                maxZoom = false;
+                inRange = false;
                 SetZoom(MaxZoom);
             }
         }
-        if (maxZoom)
+        if (inRange)
         {
             zooming = true;
             SetZoom(newZoom);
@@ -255,7 +253,7 @@ public class EagleCamera : MonoBehaviour
         {
             if (EnableTiltingWhileZooming)
             {
-                AutoTitlt();
+                AutoTilt();
             }
         }
     }
@@ -264,7 +262,7 @@ public class EagleCamera : MonoBehaviour
     {
         if (Input.touchCount == 2)
         {
-            bool    maxZoom = true;
+            bool    inRange = true;
             if (newZoom == 0)
             {
                 // Store both touches.
@@ -283,17 +281,17 @@ public class EagleCamera : MonoBehaviour
 
             if (newZoom < MinZoom)
             {
-                maxZoom = false;
+                inRange = false;
                 SetZoom(MinZoom);
             }
 
             if (newZoom > MaxZoom)
             {
-                maxZoom = false;
+                inRange = false;
                 SetZoom(MaxZoom);
             }
 
-            if (maxZoom)
+            if (inRange)
             {
                 zooming = true;
                 SetZoom(newZoom);
@@ -301,7 +299,7 @@ public class EagleCamera : MonoBehaviour
 
             if (ManualChange && EnableTiltingWhileZooming)
             {
-                AutoTitlt();
+                AutoTilt();
             }
         }
     }
@@ -310,7 +308,7 @@ public class EagleCamera : MonoBehaviour
 
     #region camera effects
 
-    private     void        AutoTitlt()
+    private     void        AutoTilt()
     {
         var tiltAngle = ((MaxTilt - MinTilt) / 100) * GetZoomPerc() + MinTilt;
         var rotAxis = -transform.right;
@@ -328,7 +326,7 @@ public class EagleCamera : MonoBehaviour
         if (startZoom >= MaxZoom)
         {
             SetZoom(MaxZoom);
-            AutoTitlt();
+            AutoTilt();
             yield break;
         }
 
@@ -338,7 +336,7 @@ public class EagleCamera : MonoBehaviour
         {
             Debug.Log((Cam.orthographicSize + step));
             SetZoom(Cam.orthographicSize + step);
-            AutoTitlt();
+            AutoTilt();
             yield return 0;
         }
         Cam.orthographicSize = MaxZoom;
