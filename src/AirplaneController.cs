@@ -283,8 +283,7 @@ public class AirplaneController : MonoBehaviour
     {
         get
         {
-            bool isHandleDone = isFueledUp && isBaggageIn && isPersonsIn;
-            return isHandleDone;
+            return isFueledUp && isBaggageIn && isPersonsIn;
         }
     }
 
@@ -294,8 +293,7 @@ public class AirplaneController : MonoBehaviour
         {
             // Requires a hangar with at least one upgrade level, no service running, and the plane
             // unloaded but not yet loaded.
-            bool canGo = AirportManager.instance.hangar.maxLevel > 0 && !isHandling && isBaggageOut && !isBaggageIn && isPersonsOut && !isPersonsIn;
-            return canGo;
+            return AirportManager.instance.hangar.maxLevel > 0 && !isHandling && isBaggageOut && !isBaggageIn && isPersonsOut && !isPersonsIn;
         }
     }
 
