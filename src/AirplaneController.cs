@@ -522,7 +522,7 @@ public class AirplaneController : MonoBehaviour
     {
         while(airplane.currentFuel > 1)
         {
-            yield return new WaitForSeconds((float)airplane.fuelUnitTick);
+            yield return new WaitForSeconds(airplane.fuelUnitTick);
             airplane.currentFuel--;
         }
 
