@@ -9,8 +9,7 @@ public class Crowd : MonoBehaviour
 
     void Start()
     {
-        Transform[] allTransforms = GetComponentsInChildren<Transform>();
-        foreach (Transform spot in allTransforms)
+        foreach (Transform spot in GetComponentsInChildren<Transform>())
         {
             if (spot == transform) continue;
             _CharacterController passenger = CharactersManager.instance.GetFreePassenger();

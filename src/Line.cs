@@ -48,9 +48,7 @@ public class Line {
 		float zIntercept = (center.z - (normalSlope * (center.x)));
 		
 		//create new Line from the normal slope and zintercept
-		Line normalLine = new Line(normalSlope, zIntercept);
-		
-		return normalLine;
+		return new Line(normalSlope, zIntercept);
 	}
 	
 	/// <summary>

@@ -116,8 +116,7 @@ public class globalUIManager : MonoBehaviour
 
     public void LoadLetters()
     {
-        Object[] array = Resources.LoadAll("Letters", typeof(Material));
-        foreach (Object item in array)
+        foreach (Object item in Resources.LoadAll("Letters", typeof(Material)))
         {
             letters.Add(item.name, (Material) item);
         }
