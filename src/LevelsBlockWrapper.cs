@@ -226,6 +226,6 @@ public class LevelsBlockWrapper : MonoBehaviour
         detailLevelImage.sprite = ActiveLevelBlock.setup.largeSprite;
         detailYearText.text = ActiveLevelBlock.setup.yearTextDetail;
         detailHeaderText.text = Translator.Instance.GetPhrase(ActiveLevelBlock.headerKey);
-        detailDescText.text = Translator.Instance.GetPhrase(ActiveLevelBlock.descKey);;
+        detailDescText.text = Translator.Instance.GetPhrase(ActiveLevelBlock.descKey);
     }
 }
