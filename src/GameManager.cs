@@ -95,14 +95,14 @@ public class GameManager : MonoBehaviour
     }
     public void EndOfLevel()
     {
-        var score = GetStarsCount();
-        if (score > 0)
+        var stars = GetStarsCount();
+        if (stars > 0)
         {
             globalUIManager.instance.SaveLevel(currentLevel, new LevelSaveData(
                     money: Money,
-                    stars: score,
+                    stars: stars,
                     airplanesCount: 0), levelToUnlock);
-            GameWon(score);
+            GameWon(stars);
         }
         else
         {
