@@ -24,12 +24,12 @@ public class InputManager : MonoBehaviour
                 _prevActiveObject = this._activeObject;
                 HideBannerCoroutine = StartCoroutine(this._activeObject.HideBanner());
             }
-            ActivableObject _tmp = this._activeObject;
+            ActivableObject oldActiveObject = this._activeObject;
             this._activeObject = null;
-            if ((value is VehicleController && _tmp is Airplane) ) {
+            if ((value is VehicleController && oldActiveObject is Airplane) ) {
                 Airplane.ActiveAirplane = null;
             }
-            else if (value is Airplane && _tmp is VehicleController) {
+            else if (value is Airplane && oldActiveObject is VehicleController) {
                 VehicleController.ActiveVehicle = null;
             }
 
