@@ -186,12 +186,12 @@ public class AirportManager : MonoBehaviour
             if(highlight == true)
             {
                 if(gate.isFree == true)
-                    gate.Highight(true);
+                    gate.Highlight(true);
 
             }
             else
             {
-                gate.Highight(false);
+                gate.Highlight(false);
             }
         }
     }

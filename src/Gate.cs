@@ -28,7 +28,7 @@ public class Gate : MonoBehaviour
 
         collider = GetComponent<Collider>();
 
-        Highight(false);
+        Highlight(false);
     }
 
     public void CaptureGateAreas(GameObject gameObject, List<Waypoint> waypointsList)
@@ -84,7 +84,7 @@ public class Gate : MonoBehaviour
         return waypointList;
     }
 
-    public void Highight(bool highlight)
+    public void Highlight(bool highlight)
     {
         spriteRenderer.enabled = highlight;
         isActive = highlight;
