@@ -22,13 +22,10 @@ public class MicrophoneHandler : MonoBehaviour {
                 Vector3 hitPoint = hit.point;
 
                 float current = Camera.main.orthographicSize;
-                float max = maxY;
 
-                float scalar = current / max * 10 + 1;
+                float scalar = current / maxY * 10 + 1;
 
-                Vector3 newPos = new Vector3(hitPoint.x, scalar, hitPoint.z);
-
-                transform.position = newPos;
+                transform.position = new Vector3(hitPoint.x, scalar, hitPoint.z);
             }
         }
     }

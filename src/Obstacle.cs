@@ -64,8 +64,7 @@ public class Obstacle : MonoBehaviour {
         Vector3 centre = new Vector3(transform.position.x, 0, transform.position.z);
         // Example: centre (0,0,0), radius 2 and stored point (1,0,0) give (2,0,0).
         Vector3 normalized = (lastIntersection - centre).normalized;
-        Vector3 res = centre  + normalized * radius;
 
-		return res;
+		return centre  + normalized * radius;
 	}
 }
