@@ -7,7 +7,7 @@ public class MicrophoneHandler : MonoBehaviour {
         
     }
 
-    public void MoveMicrophone(Vector3 defaultPoint, float maxY, float minY)
+    public void MoveMicrophone(Vector3 defaultPoint, float zoomMax, float zoomMin)
     {
         LayerMask ground = 1 << LayerManager.LayerGround();
 
@@ -23,7 +23,7 @@ public class MicrophoneHandler : MonoBehaviour {
 
                 float current = Camera.main.orthographicSize;
 
-                float scalar = current / maxY * 10 + 1;
+                float scalar = current / zoomMax * 10 + 1;
 
                 transform.position = new Vector3(hitPoint.x, scalar, hitPoint.z);
             }
