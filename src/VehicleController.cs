@@ -561,9 +561,9 @@ public abstract class VehicleController : ActivableObject
         pathFollower.SetDestination(destination, midPoint, midPointRadius, false, true);
     }
 
-    public void SetDestination(Transform destination, Transform midPoint, Transform entryPoint, float midPointRadius, bool useMP = true)
+    public void SetDestination(Transform destination, Transform midPoint, Transform entryPoint, float entryPointRadius, bool useMP = true)
     {
-        pathFollower.SetDestination(destination, midPoint, entryPoint, midPointRadius, false, true);
+        pathFollower.SetDestination(destination, midPoint, entryPoint, entryPointRadius, false, true);
     }
 
     public void SetDestination(Transform destination)
