@@ -7,7 +7,7 @@ public class MicrophoneHandler : MonoBehaviour {
         
     }
 
-    public void MoveMicrophone(Vector3 defaultPoint, float maxY, float minY)
+    public void MoveMicrophone(Vector3 defaultPoint, float zoomMax, float zoomMin)
     {
         LayerMask ground = 1 << LayerManager.LayerGround();
 
@@ -22,13 +22,10 @@ public class MicrophoneHandler : MonoBehaviour {
                 Vector3 hitPoint = hit.point;
 
                 float current = Camera.main.orthographicSize;
-                float max = maxY;
 
-                float scalar = current / max * 10 + 1;
+                float scalar = current / zoomMax * 10 + 1;
 
-                Vector3 newPos = new Vector3(hitPoint.x, scalar, hitPoint.z);
-
-                transform.position = newPos;
+                transform.position = new Vector3(hitPoint.x, scalar, hitPoint.z);
             }
         }
     }
