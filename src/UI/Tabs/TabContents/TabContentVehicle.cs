@@ -37,8 +37,7 @@ namespace UI.Tabs.TabContents
                 button.gameObject.SetActive(false);
                 // The purchase button is created after the item button, so it sits right after it
                 // in the row while the item button is hidden.
-                TabButtonPurchase purchaseButton = GeneratePurchaseButton(vehicle);
-                button.purchaseButton = (TabButtonPurchaseVehicle)purchaseButton;
+                button.purchaseButton = (TabButtonPurchaseVehicle)GeneratePurchaseButton(vehicle);
             }
 
             button.vehicle = vehicle;
