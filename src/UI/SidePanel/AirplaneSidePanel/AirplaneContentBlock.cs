@@ -13,7 +13,7 @@ namespace UI.SidePanel.AirplaneSidePanel {
         protected override void Awake () {
             people.enabled = false;
             baggage.enabled = false;
-            fuel.enabled = false; ;
+            fuel.enabled = false;
         }
 
         private void OnGUI() {
